@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using Npgsql;
-using Ini;
 
 public partial class ic_program
 {

@@ -49,6 +49,7 @@ public partial class ic_program {
     public int[] sql_cnt_ix;                    //入力項目数
     public int[] sql_column_cnt_ix;             //ＳＱＬ　ａ、ｂ、ｃ
     public int[] sw_sql_ix;
+    const int SQL_PGM0 = 0, SQL_PGM1 = 1, SQL_PGM2 = 2, SQL_PROGRAM_COUNT = 3; //SQL, SQL1, SQL2, PROGRAM
     //出力情報
     public int output_record_cnt, output_column_cnt;
     //値

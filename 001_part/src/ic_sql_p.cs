@@ -340,7 +340,7 @@ public class ic_sql_p {
     /// _ALREADY.
     /// </summary>
     private void npgsql_error(Npgsql.NpgsqlException i_e) {
-        z.err_s = "(" + i_e.Position.ToString() + ")" + i_e.Message;
+        z.err_s = "(" + (i_e as Npgsql.PostgresException)?.Position.ToString() + ")" + i_e.Message;
         z.db_error_s = db_s + "0";
 
         int ii = 0;
@@ -353,7 +353,7 @@ public class ic_sql_p {
         // When present, the text from "ERROR: " onward replaces the full message, which drops any
         // prefix the provider adds.
         if( -1 != (j = i_e.Message.IndexOf("ERROR: "))) {
-            z.err_s = "(" + i_e.Position.ToString() + ")" + i_e.Message.Substring(j);
+            z.err_s = "(" + (i_e as Npgsql.PostgresException)?.Position.ToString() + ")" + i_e.Message.Substring(j);
         }
 
         if(-1 != i_e.Message.IndexOf(" already exists")
