@@ -279,6 +279,7 @@ public partial class ic_program
         // The order of the etc_a entries matters: they are read by index constants such as JUDGE
         // and COLOR.
         sw_sql_ix[0] = sw_sql_ix[1] = sw_sql_ix[2] = sw_sql_ix[3] = sw_sql_ix[4] = 0;
+        control_ix[C_3] = 2;    //change is offered once a non-key DATA field is read
         text_sx = new string[7];
         opt_org_sx = new string[7];
         z = i_z;

@@ -6,7 +6,7 @@ public partial class ic_program {
     // グローバル変数
     string[] sx;                                //実行条件分解
     int i, j;                                   //汎用インデックス
-    string w_s;                                 //代入用文字列
+    string w_s = "";                                 //代入用文字列
     public string[] text_sx;                    //実行文
     public string[] opt_org_sx;                 //オプション退避
     public bool sw_esc_b;                       //強制スキップ用
@@ -33,7 +33,7 @@ public partial class ic_program {
     public int form_column_offset, column_offset, scroll_cnt_start, scroll_cnt_max, scroll_x_line_top, scroll_y_line_top;
     public int sw_y_scroll;
     public int page_now, page_max;
-    public int sw_msg;
+    public int sw_msg = -1;
     public int skip_cnt;
     public int line_now;                        //先頭行
     public int record_cnt;                      //現在レコード
@@ -45,69 +45,69 @@ public partial class ic_program {
     //SQL取得情報
     public int sql_limit_org;                   //max256変更前値
     public int order_count;                     //Orderbyカウンタ
-    public int[] sql_record_cnt_ix;             //レコードカウント
-    public int[] sql_cnt_ix;                    //入力項目数
-    public int[] sql_column_cnt_ix;             //ＳＱＬ　ａ、ｂ、ｃ
-    public int[] sw_sql_ix;
+    public int[] sql_record_cnt_ix = new int[5];             //レコードカウント
+    public int[] sql_cnt_ix = new int[5];                    //入力項目数
+    public int[] sql_column_cnt_ix = new int[5];             //ＳＱＬ　ａ、ｂ、ｃ
+    public int[] sw_sql_ix = new int[5];
     const int SQL_PGM0 = 0, SQL_PGM1 = 1, SQL_PGM2 = 2, SQL_PROGRAM_COUNT = 3; //SQL, SQL1, SQL2, PROGRAM
     //出力情報
     public int output_record_cnt, output_column_cnt;
     //値
-    public string save_now_kind_s;
-    public string now_kind_s;
-    public string program_s;
-    public string w_data_dummy_s;
-    public string wmi_s;
-    public string code_s;
-    public string date_s;
-    public string code39_s, digit11_s, jan_s;
-    public string login_password_s, login_id_s;
-    public string page_s, table_s, table_alias_s, table_edit_s;
-    public string program_name_key_s, program_name_key_sep_s, program_name_data_s, program_name_data_sep_s, data_name_all_sep_s, data_name_all_s;
-    public string edit_s, datetime_s, edit_error_s, environment_s;
-    public string space_s, next_s, where_and_s;
-    public string program_permission_s, upper_s, lower_s, o_o_s;
-    public string sql_permission_s, job_permission_s, job_permission_default_s;
-    public string join_cmd_s, join_table_s, join_key_s, join_where_s;
+    public string save_now_kind_s = "";
+    public string now_kind_s = "";
+    public string program_s = "";
+    public string w_data_dummy_s = "";
+    public string wmi_s = "";
+    public string code_s = "";
+    public string date_s = "";
+    public string code39_s = "", digit11_s = "", jan_s = "";
+    public string login_password_s = "", login_id_s = "";
+    public string page_s = "", table_s = "", table_alias_s = "", table_edit_s = "";
+    public string program_name_key_s = "", program_name_key_sep_s = "", program_name_data_s = "", program_name_data_sep_s = "", data_name_all_sep_s = "", data_name_all_s = "";
+    public string edit_s = "", datetime_s = "", edit_error_s = "", environment_s = "";
+    public string space_s = "", next_s = "", where_and_s = "";
+    public string program_permission_s = "", upper_s = "", lower_s = "", o_o_s = "";
+    public string sql_permission_s = "", job_permission_s = "", job_permission_default_s = "";
+    public string join_cmd_s = "", join_table_s = "", join_key_s = "", join_where_s = "";
 
     //pub
     //配列参照用　□入力用名称
-    public ArrayList set_a;                     //設定
-    public ArrayList data_a;                    //処理
-    public ArrayList work_a;                    //作業（関数）
-    public ArrayList etc_a;                     //その他（判断／確認／終了／出力）
-    public ArrayList form_a;                    //FORM入力
-    public ArrayList form_data_a;               //FORM渡し
-    public ArrayList name_a;                    //□入力項目名
-    public ArrayList name_start_a;              //□入力項目名開始
-    public ArrayList name_end_a;                //□入力項目名終了
+    public ArrayList set_a = new ArrayList();                     //設定
+    public ArrayList data_a = new ArrayList();                    //処理
+    public ArrayList work_a = new ArrayList();                    //作業（関数）
+    public ArrayList etc_a = new ArrayList();                     //その他（判断／確認／終了／出力）
+    public ArrayList form_a = new ArrayList();                    //FORM入力
+    public ArrayList form_data_a = new ArrayList();               //FORM渡し
+    public ArrayList name_a = new ArrayList();                    //□入力項目名
+    public ArrayList name_start_a = new ArrayList();              //□入力項目名開始
+    public ArrayList name_end_a = new ArrayList();                //□入力項目名終了
     public ArrayList save_now_a;                //数のスタンバイ
-    public ArrayList now_a;                     //カレント■
-    public ArrayList font_name_a;               //フォント名
-    public ArrayList font_a;                    //フォントサイズ
-    public ArrayList sql0_a;                    //ＳＱＬ取得用行
-    public ArrayList sql1_a;                    //ＳＱＬ取得用１回目退避行
-    public ArrayList sql2_a;                    //ＳＱＬ取得用２回目退避行
-    public ArrayList sql3_a;                    //ＳＱＬ取得用３回目退避行
-    public ArrayList msg_a;                     //エラーメッセージ／選択項目
-    public ArrayList table_a;                   //登録テーブル
-    public ArrayList join_alias_my_a;           //Join元別名
-    public ArrayList join_alias_other_a;        //Join先別名
-    public ArrayList join_key_my_a;             //Join元キー
-    public ArrayList join_key_othor_a;          //Join先キー
-    public ArrayList join_a;                    //テーブルリレーション
-    public ArrayList keep_table_a;
-    public ArrayList keep_alias_a;
-    public readonly int START;
-    public readonly int  PERSON;
-    public readonly int PASSWORD;
-    public readonly int BEGIN;
-    public readonly int  STOP_BEFORE;
-    public readonly int STOP_AFTER;
-    public readonly int  END;
-    public readonly int SQL;
-    public readonly int COLOR;
-    public readonly int JUDGE;
+    public ArrayList now_a = new ArrayList();                     //カレント■
+    public ArrayList font_name_a = new ArrayList();               //フォント名
+    public ArrayList font_a = new ArrayList();                    //フォントサイズ
+    public ArrayList sql0_a = new ArrayList();                    //ＳＱＬ取得用行
+    public ArrayList sql1_a = new ArrayList();                    //ＳＱＬ取得用１回目退避行
+    public ArrayList sql2_a = new ArrayList();                    //ＳＱＬ取得用２回目退避行
+    public ArrayList sql3_a = new ArrayList();                    //ＳＱＬ取得用３回目退避行
+    public ArrayList msg_a = new ArrayList();                     //エラーメッセージ／選択項目
+    public ArrayList table_a = new ArrayList();                   //登録テーブル
+    public ArrayList join_alias_my_a = new ArrayList();           //Join元別名
+    public ArrayList join_alias_other_a = new ArrayList();        //Join先別名
+    public ArrayList join_key_my_a = new ArrayList();             //Join元キー
+    public ArrayList join_key_othor_a = new ArrayList();          //Join先キー
+    public ArrayList join_a = new ArrayList();                    //テーブルリレーション
+    public ArrayList keep_table_a = new ArrayList();
+    public ArrayList keep_alias_a = new ArrayList();
+    public readonly int START = 0;
+    public readonly int  PERSON = 0;
+    public readonly int PASSWORD = 1;
+    public readonly int BEGIN = 0;
+    public readonly int  STOP_BEFORE = 1;
+    public readonly int STOP_AFTER = 2;
+    public readonly int  END = 3;
+    public readonly int SQL = 4;
+    public readonly int COLOR = 5;
+    public readonly int JUDGE = 6;
     public ic_data data_o;                      //data項目
     public ic_data now_o;                       //現在項目
     public ic_section section_o;
@@ -132,14 +132,14 @@ public partial class ic_program {
     int program_no;                             //プログラム番号
     int record_limit;                           //レコード制限
     int record_down_limit;                      //下矢印処理終了レコード位置
-    string sql_s;
-    readonly int SW_DATA;
-    readonly int SW_SET;
-    readonly int SW_START;
-    readonly int SW_WORK;
-    readonly int SW_NON;
-    readonly int SW_BEGIN_END;
-    readonly int SW_ETC;                        //判断／確認／終了／出力
+    string sql_s = "";
+    readonly int SW_DATA = 1;
+    readonly int SW_SET = 2;
+    readonly int SW_START = 3;
+    readonly int SW_WORK = 4;
+    readonly int SW_NON = 0;
+    readonly int SW_BEGIN_END = 5;
+    readonly int SW_ETC = 6;                        //判断／確認／終了／出力
     public ic_data msg_data_o;                  //エラーメッセージ／選択項目
     int sw_data;                                //□項目
     int sw_comment;                             //コメントスイッチ
@@ -153,34 +153,34 @@ public partial class ic_program {
     public int begin_line;                      //入力行数用行数
     public int line;                            //明細処理用行数
     public int record_max;                      //検索用最大レコード
-    ArrayList copy_end_a, copy_save_a;          //コンビ　コピー用
+    ArrayList copy_end_a = new ArrayList(), copy_save_a = new ArrayList();          //コンビ　コピー用
 
-    string cmd_s, name_name_s, name2_name_s, name_copy_s, seq_s, usr_s;
-    readonly string[] control_sx;               //プログラム制御単語
-    public readonly int[] control_ix;           //プログラム制御単語位置
-    public readonly int C_0;
-    public readonly int C_1;
-    public readonly int C_2;
-    public readonly int C_3;
-    public readonly int C_BEGIN_ENTER;          //BEGIN/初期値有り/入力有り
-    public readonly int C_ERROR;                //設定エラー時動作
-    public readonly int C_ERROR_SQL;            //SQLエラー時動作
-    public readonly int C_JUDGE;                //判断でＯＦＦスキップ
-    public readonly int C_MAX;                  //MAX入力
-    public readonly int C_PROGRAM;              //次のプログラムＮＯ
-    public readonly int C_PROGRAM_ERROR;        //プログラムエラー時処理
-    public readonly int C_PROGRAM_TEST;         //プログラムＴＥＳＴ処理
-    public readonly int C_SCROLL;               //スクロールバー表示
-    public readonly int C_SQL_DBO;              //DBO修正
-    public readonly int C_SQL_OUT;              //出力項目作成
-    public readonly int C_SQL_LOGIN;            //ユーザ連絡先取得
-    public readonly int C_SQL_TEST;             //ＳＱＬＴＥＳＴ処理
-    public readonly int C_WIDTH;                //表幅
-    public readonly int C_2_KEY;                //検索キー修正
-    public readonly int C_1_TABLE;              //ＤＢ追加変更削除実行
-    public string sel_s, sel_test_s;
+    string cmd_s = "", name_name_s = "", name2_name_s = "", name_copy_s = "", seq_s = "", usr_s;
+    readonly string[] control_sx = { "0", "1", "2", "3", "BEGIN_ENTER", "ERROR", "ERROR_SQL", "JUDGE", "MAX", "PROGRAM", "PROGRAM_ERROR", "PROGRAM_TEST", "SCROLL", "SQL_DBO", "SQL_OUT", "SQL_LOGIN", "SQL_TEST", "WIDTH", "2_KEY", "1_TABLE" };               //プログラム制御単語
+    public readonly int[] control_ix = new int[20];           //プログラム制御単語位置
+    public readonly int C_0 = 0;
+    public readonly int C_1 = 1;
+    public readonly int C_2 = 2;
+    public readonly int C_3 = 3;
+    public readonly int C_BEGIN_ENTER = 4;          //BEGIN/初期値有り/入力有り
+    public readonly int C_ERROR = 5;                //設定エラー時動作
+    public readonly int C_ERROR_SQL = 6;            //SQLエラー時動作
+    public readonly int C_JUDGE = 7;                //判断でＯＦＦスキップ
+    public readonly int C_MAX = 8;                  //MAX入力
+    public readonly int C_PROGRAM = 9;              //次のプログラムＮＯ
+    public readonly int C_PROGRAM_ERROR = 10;        //プログラムエラー時処理
+    public readonly int C_PROGRAM_TEST = 11;         //プログラムＴＥＳＴ処理
+    public readonly int C_SCROLL = 12;               //スクロールバー表示
+    public readonly int C_SQL_DBO = 13;              //DBO修正
+    public readonly int C_SQL_OUT = 14;              //出力項目作成
+    public readonly int C_SQL_LOGIN = 15;            //ユーザ連絡先取得
+    public readonly int C_SQL_TEST = 16;             //ＳＱＬＴＥＳＴ処理
+    public readonly int C_WIDTH = 17;                //表幅
+    public readonly int C_2_KEY = 18;                //検索キー修正
+    public readonly int C_1_TABLE = 19;              //ＤＢ追加変更削除実行
+    public string sel_s = "", sel_test_s = "";
     int sw_data_save;
-    public ic_paint_list paint_list_o;
+    public ic_paint_list paint_list_o = new ic_paint_list();
     //文字置換関数
     public string mwpx(string i_s, string i_real_test_s, string i_inp_out_s, string i_permission_s) {
         return z.db_o.db(i_s, ("REAL" != i_real_test_s) ? "TEST" : "REAL", ("OUT" != i_inp_out_s) ? "INP" : "OUT", i_permission_s, z.db_s);

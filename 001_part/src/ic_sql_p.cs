@@ -104,7 +104,7 @@ public class ic_sql_p {
                 npgsql_connection_o.ConnectionString = connection_s
                     + "Database=i_" + z.system_s.ToLower()
                     + ";User ID=" + i_user_id_s.ToLower() + ";Password="
-                    + i_passwd_s + ";Encoding=UNICODE;";
+                    + i_passwd_s + ";";
             }
             catch(Npgsql.NpgsqlException ex) {
                 npgsql_error(ex);

@@ -137,9 +137,9 @@ public class ic_z {
   public ic_sc sc_o;
   public ic_form form_o;
   public ArrayList security_a=new ArrayList();
-  public readonly string DIR_S="\\";
-  public readonly string OS_S="W";
-  public readonly string RM_S="DEL";
+  public readonly string DIR_S="/";
+  public readonly string OS_S="U";
+  public readonly string RM_S="RM";
   public bool sw_click_b=false;
   public int sw_program=-1;
   public int sw_exe=0;
@@ -346,7 +346,7 @@ public class ic_z {
     SERVICE_NAME_S=IV_S+"SRVC";
     server_name_s=Environment.MachineName.ToUpper();
     computer_s=server_name_s.Replace('-','_');
-    os_drive_s=Environment.SystemDirectory.Substring(0,2);
+    os_drive_s="/home";
     os_ver_s=Environment.OSVersion.ToString();
     int ba=Environment.CommandLine.IndexOf(' ');
     if (-1==ba) exe_name_s=Environment.CommandLine.Trim('"');
@@ -505,7 +505,7 @@ public class ic_z {
   }
   //========================================================================
   public int command(string i_s) {
-    return process("cmd","/c "+i_s,true);
+    return process("sh","-i -c \""+i_s+"\"",true);
   }
   //========================================================================
   public bool menu_check(string i_s,int i_sw) {

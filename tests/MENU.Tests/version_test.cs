@@ -10,9 +10,8 @@ public class version_test
         string file_s = "/home/I/TMP/VERSION_MENU.TXT";
         Directory.CreateDirectory("/home/I/TMP");
         File.Delete(file_s);
-        Environment.SetEnvironmentVariable("DISPLAY", null);
         string out_s;
-        Assert.True(0 == run.exe("I6MENUU.exe", "VERSION VERSION", out out_s), out_s);
+        Assert.True(0 == run.exe("I6MENUU.exe", "VERSION VERSION", out out_s, i_display_b: false), out_s);
         Assert.Equal(ic_version.version1 + "\t" + ic_version.version2, File.ReadAllText(file_s).Trim('\uFEFF', '\n'));
     }
 }

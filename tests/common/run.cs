@@ -7,13 +7,14 @@ public static class run
 {
     public static readonly string out_s = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../out"));
 
-    public static int exe(string i_exe_s, string i_args_s, out string o_out_s, int i_timeout_ms = 60000, string i_dir_s = null)
+    public static int exe(string i_exe_s, string i_args_s, out string o_out_s, int i_timeout_ms = 60000, string i_dir_s = null, bool i_display_b = true)
     {
         ProcessStartInfo p_o = new ProcessStartInfo("mono", Path.Combine(out_s, i_exe_s) + " " + i_args_s);
         p_o.UseShellExecute = false;
         p_o.RedirectStandardOutput = true;
         p_o.RedirectStandardError = true;
         p_o.WorkingDirectory = i_dir_s ?? out_s;
+        if (!i_display_b) p_o.EnvironmentVariables.Remove("DISPLAY");
         using (Process process_o = Process.Start(p_o))
         {
             var err_o = process_o.StandardError.ReadToEndAsync();

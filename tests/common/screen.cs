@@ -1,0 +1,82 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// MENU started as a user starts it, on the display that xvfb-run gives; keys are real X events
+// sent with xdotool.
+public class screen : IDisposable
+{
+    public Process process_o;
+    public string window_s;
+
+    public screen(string i_dir_s, string i_args_s)
+    {
+        ProcessStartInfo p_o = new ProcessStartInfo("sh", "-c \"exec mono " + Path.Combine(run.out_s, "I6MENUU.exe") + " " + i_args_s + " >MENU.LOG 2>&1\"");
+        p_o.UseShellExecute = false;
+        p_o.WorkingDirectory = i_dir_s;
+        process_o = Process.Start(p_o);
+        window_s = wait_window("I VER ");
+        xdotool("mousemove --window " + window_s + " 200 100");
+    }
+
+    public static string xdotool(string i_args_s)
+    {
+        ProcessStartInfo p_o = new ProcessStartInfo("xdotool", i_args_s);
+        p_o.UseShellExecute = false;
+        p_o.RedirectStandardOutput = true;
+        using (Process x_o = Process.Start(p_o))
+        {
+            string out_s = x_o.StandardOutput.ReadToEnd();
+            x_o.WaitForExit();
+            return out_s.Trim();
+        }
+    }
+
+    // The first visible window whose name matches, within 30 s.
+    public static string wait_window(string i_name_s)
+    {
+        for (int i = 0; i < 300; i++)
+        {
+            string w_s = xdotool("search --onlyvisible --name \"" + i_name_s + "\"");
+            if ("" != w_s) return w_s.Split('\n')[0];
+            Thread.Sleep(100);
+        }
+        throw new TimeoutException("no window " + i_name_s);
+    }
+
+    public void type(string i_s)
+    {
+        xdotool("type --delay 60 \"" + i_s + "\"");
+        Thread.Sleep(300);
+    }
+
+    public void key(string i_s)
+    {
+        xdotool("key --delay 100 " + i_s);
+        Thread.Sleep(700);
+    }
+
+    // Answers the error dialog with OK, as a user does.
+    public void ok()
+    {
+        xdotool("mousemove --window " + wait_window("^OK$") + " 10 10 click 1");
+        Thread.Sleep(700);
+        xdotool("mousemove --window " + window_s + " 200 100");
+    }
+
+    public int exit()
+    {
+        Assert.True(process_o.WaitForExit(30000), "MENU did not end");
+        return process_o.ExitCode;
+    }
+
+    public void Dispose()
+    {
+        if (!process_o.HasExited) process_o.Kill();
+        process_o.Dispose();
+    }
+}
