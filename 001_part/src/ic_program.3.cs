@@ -1109,7 +1109,7 @@ LOOP_A: if(!(program_cnt<z.program_a.Count))
                 if(2<sx.Length && ""!=sx[2].Trim()
                 && !z.to_int(ref w_data_o.filler,sx[2].Trim(),'+'))
                 {
-                    z.err_s="filler["+sx[1].Trim()+"] not numeric or < 1";
+                    z.err_s="filler["+sx[2].Trim()+"] not numeric or < 1";
                     goto ERR;
                 }
 

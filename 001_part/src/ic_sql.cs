@@ -327,7 +327,7 @@ public class ic_sql {
 
     private int get_index(string i_usr_s) {
         int w = 0;
-        string sql_s = "SELECT ZZZZ_IX,ZZZZ_NO,ZZZZ_DATA_NAME FROM" + link_set("SELECT", table_top_sys_s + "ZZZZ_SYS_" + table_mast_work_s + "_" + table_permission_s + "_INDEX_VIEW", "XX", "WHERE ZZZZ_NAME='" + sql_text(table_name_s) + "'") + ("" != table_user_s ? " AND ZZZZ_USER='" + sql_text(table_user_s) + "'" : "") + " ORDER BY ZZZZ_IX,ZZZZ_NO";
+        string sql_s = link_set("SELECT ZZZZ_IX,ZZZZ_NO,ZZZZ_DATA_NAME FROM", table_top_sys_s + "ZZZZ_SYS_" + table_mast_work_s + "_" + table_permission_s + "_INDEX_VIEW", "XX", "WHERE ZZZZ_NAME='" + sql_text(table_name_s) + "'") + ("" != table_user_s ? " AND ZZZZ_USER='" + sql_text(table_user_s) + "'" : "") + " ORDER BY ZZZZ_IX,ZZZZ_NO";
         w = sql(index_a, "SQL", z.real_test_s, i_usr_s, "", sql_s, "", "","");
         return w;
     }
@@ -949,7 +949,7 @@ public class ic_sql {
         sql_s = "CREATE " + i_kind_s + " " + ("M" == z.db_s ? table_name_s : i_object_s) + " " + i_param_s;
 
         if (0 != (rc = sql_usr(sql_s, i_usr_s))) return rc;
-        if (rc != use_off(i_usr_s)) return rc;
+        if (0 != (rc = use_off(i_usr_s))) return rc;
         return rc;
     }
 

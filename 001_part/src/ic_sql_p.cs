@@ -350,6 +350,7 @@ public class ic_sql_p {
         else if(i_e.Message.StartsWith("ERROR ["))       ii = 7;
 
         int j;
+        string state_s = (i_e as Npgsql.PostgresException)?.SqlState;
         // When present, the text from "ERROR: " onward replaces the full message, which drops any
         // prefix the provider adds.
         if( -1 != (j = i_e.Message.IndexOf("ERROR: "))) {
@@ -357,27 +358,27 @@ public class ic_sql_p {
         }
 
         if(-1 != i_e.Message.IndexOf(" already exists")
-            || -1 != i_e.Message.IndexOf("ERROR: 42710: ") // ERROR: 42710: 型"public.line#example101*" は既に存在します。
-            || -1 != i_e.Message.IndexOf("ERROR: 42P06: ") // ERROR: 42P06: スキーマ"public1"は既に存在します。
-            || -1 != i_e.Message.IndexOf("ERROR: 42P07: ")) {  // ERROR: 42P07: リレーション"public.example100"は既に存在します。
+            || "42710" == state_s // ERROR: 42710: 型"public.line#example101*" は既に存在します。
+            || "42P06" == state_s // ERROR: 42P06: スキーマ"public1"は既に存在します。
+            || "42P07" == state_s) {  // ERROR: 42P07: リレーション"public.example100"は既に存在します。
             z.db_error_s = db_s + "_ALREADY"; // already exist
         }
         else if(i_e.Message.EndsWith(" does not exist")
             || -1 != i_e.Message.IndexOf("\" does not exist")
-            || -1 != i_e.Message.IndexOf("ERROR: 42883: ")
-            || -1 != i_e.Message.IndexOf("ERROR: 42P01: ")) { // not exist
+            || "42883" == state_s
+            || "42P01" == state_s) { // not exist
             z.db_error_s = db_s + "_NOT_EXIST"; // not exist
         }
-        else if(-1 != i_e.Message.IndexOf("ERROR:  parser: ")) {
+        else if("42601" == state_s) {
             z.db_error_s = db_s + "_PARSER"; // syntax error
         }
         else if(-1 != i_e.Message.IndexOf("ERROR:  Cannot insert a duplicate key ") // ERROR:  Cannot insert a duplicate key into a unique index pk_r
             || -1 != i_e.Message.IndexOf("ERROR:  duplicate key ") // ERROR:  duplicate key violates unique constraint "cc" 
             || -1 != i_e.Message.IndexOf("ERROR: duplicate key ")
-            || -1 != i_e.Message.IndexOf("ERROR: 23505: ")) { // ERROR: 23505: ダブリキー値は一意性制約"r01_code_key"違反です
+            || "23505" == state_s) { // ERROR: 23505: ダブリキー値は一意性制約"r01_code_key"違反です
             z.db_error_s = db_s + "_DUPLICATE_KEY"; // duplicate key
         }
-        else if(-1 != i_e.Message.IndexOf("ERROR:  permission denied ")) { // ERROR:  permission denied for relation student_1
+        else if("42501" == state_s) { // ERROR:  permission denied for relation student_1
             z.db_error_s = db_s + "_PERMISSION_DENIED"; // Permission denied
         }
         else {

@@ -32,7 +32,7 @@ public class file_mode_test
         {
             s_o.type("hello");
             s_o.key("Return");
-            Assert.Equal("hello", db.scalar("SELECT name FROM file_mode_t"));
+            Assert.Equal("hello", screen.wait<object>("hello", () => db.scalar("SELECT name FROM file_mode_t")));
             Assert.Equal("hello", File.ReadAllText("/home/I/TMP/FILE_MODE.TXT").Trim());
             s_o.key("Escape");
             Assert.Equal(0, s_o.exit());

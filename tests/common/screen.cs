@@ -19,8 +19,10 @@ public class screen : IDisposable
         p_o.UseShellExecute = false;
         p_o.WorkingDirectory = i_dir_s;
         process_o = Process.Start(p_o);
-        window_s = wait_window("I VER ");
+        try { window_s = wait_window("I VER "); }
+        catch (TimeoutException) { Dispose(); throw new TimeoutException(File.ReadAllText(Path.Combine(i_dir_s, "MENU.LOG"))); }
         xdotool("mousemove --window " + window_s + " 200 100");
+        Thread.Sleep(2000);
     }
 
     public static string xdotool(string i_args_s)
@@ -66,6 +68,19 @@ public class screen : IDisposable
         xdotool("mousemove --window " + wait_window("^OK$") + " 10 10 click 1");
         Thread.Sleep(700);
         xdotool("mousemove --window " + window_s + " 200 100");
+    }
+
+    // The value once it equals i_expected, or the last one after 15 s: the program answers a key
+    // in its own time.
+    public static T wait<T>(T i_expected, Func<T> i_f)
+    {
+        T value = i_f();
+        for (int i = 0; i < 150 && !Equals(i_expected, value); i++)
+        {
+            Thread.Sleep(100);
+            value = i_f();
+        }
+        return value;
     }
 
     public int exit()
