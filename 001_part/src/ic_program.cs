@@ -155,7 +155,8 @@ public partial class ic_program {
     public int record_max;                      //検索用最大レコード
     ArrayList copy_end_a = new ArrayList(), copy_save_a = new ArrayList();          //コンビ　コピー用
 
-    string cmd_s = "", name_name_s = "", name2_name_s = "", name_copy_s = "", seq_s = "", usr_s;
+    string cmd_s = "", name_name_s = "", name2_name_s = "", name_copy_s = "", seq_s = "";
+    string usr_s { get { return z.inp_out_s; } }    //the login of the program's SQL, INP or OUT, as ic_section's default
     readonly string[] control_sx = { "0", "1", "2", "3", "BEGIN_ENTER", "ERROR", "ERROR_SQL", "JUDGE", "MAX", "PROGRAM", "PROGRAM_ERROR", "PROGRAM_TEST", "SCROLL", "SQL_DBO", "SQL_OUT", "SQL_LOGIN", "SQL_TEST", "WIDTH", "2_KEY", "1_TABLE" };               //プログラム制御単語
     public readonly int[] control_ix = new int[20];           //プログラム制御単語位置
     public readonly int C_0 = 0;

@@ -13,13 +13,14 @@ public class screen : IDisposable
     public Process process_o;
     public string window_s;
 
-    public screen(string i_dir_s, string i_args_s)
+    public screen(string i_dir_s, string i_args_s, string i_window_s = "I VER ")
     {
         ProcessStartInfo p_o = new ProcessStartInfo("sh", "-c \"exec mono " + Path.Combine(run.out_s, "I6MENUU.exe") + " " + i_args_s + " >MENU.LOG 2>&1\"");
         p_o.UseShellExecute = false;
         p_o.WorkingDirectory = i_dir_s;
         process_o = Process.Start(p_o);
-        try { window_s = wait_window("I VER "); }
+        if (null == i_window_s) return;
+        try { window_s = wait_window(i_window_s); }
         catch (TimeoutException) { Dispose(); throw new TimeoutException(File.ReadAllText(Path.Combine(i_dir_s, "MENU.LOG"))); }
         xdotool("mousemove --window " + window_s + " 200 100");
         Thread.Sleep(2000);
@@ -52,22 +53,27 @@ public class screen : IDisposable
 
     public void type(string i_s)
     {
-        xdotool("type --delay 60 \"" + i_s + "\"");
+        xdotool("mousemove --window " + window_s + " 200 100 windowfocus --sync " + window_s + " type --delay 60 \"" + i_s + "\"");
         Thread.Sleep(300);
     }
 
     public void key(string i_s)
     {
-        xdotool("key --delay 100 " + i_s);
+        xdotool("mousemove --window " + window_s + " 200 100 windowfocus --sync " + window_s + " key --delay 100 " + i_s);
         Thread.Sleep(700);
     }
 
     // Answers the error dialog with OK, as a user does.
     public void ok()
     {
+        ok_dialog();
+        if (null != window_s) xdotool("mousemove --window " + window_s + " 200 100");
+    }
+
+    public static void ok_dialog()
+    {
         xdotool("mousemove --window " + wait_window("^OK$") + " 10 10 click 1");
         Thread.Sleep(700);
-        xdotool("mousemove --window " + window_s + " 200 100");
     }
 
     // The value once it equals i_expected, or the last one after 15 s: the program answers a key
