@@ -149,6 +149,24 @@ CREATE TABLE IF NOT EXISTS zzzz_i_permission_table(
 INSERT INTO zzzz_etc_table(zzzz_key1, zzzz_key2, zzzz_etc) VALUES
  ('ZZZZ_@', 'ZZZZ_VERSION1', '6'), ('ZZZZ_@', 'ZZZZ_VERSION2', '6'), ('ZZZZ_@', 'ZZZZ_DATE_EN', 'Y-') ON CONFLICT DO NOTHING;
 
+-- TIME's status of a job group, one row a start slot (job, hh, mm as the scheduler gives them):
+-- ZZZZ_STATUS RUN while a step runs (ZZZZ_RUN_JOB), blank at the end, ERROR with ZZZZ_ERROR;
+-- times as the program writes them (yyyyMMddHHmmssfff).
+CREATE TABLE IF NOT EXISTS zzzz_i_time_table(
+ z_cancel timestamp, z_cancel_person char(8) default ' ' not null, z_change timestamp, z_change_person char(8) default ' ' not null,
+ z_add timestamp default now() not null, z_add_person char(8) default ' ' not null, z_last_computer char(15) default ' ' not null, z_last_job char(10) default ' ' not null,
+ zzzz_job char(10) not null, zzzz_hh char(2) not null, zzzz_mm char(2) not null,
+ zzzz_status char(5) default ' ' not null, zzzz_begin_time char(17) default ' ' not null, zzzz_end_time char(17) default ' ' not null,
+ zzzz_begin_job char(10) default ' ' not null, zzzz_begin_menu varchar(60) default ' ' not null, zzzz_run_job char(10) default ' ' not null,
+ zzzz_error varchar(200) default ' ' not null,
+ constraint zzzz_i_time_table0 primary key(zzzz_job, zzzz_hh, zzzz_mm));
+-- TIME's log: a group's BEGIN/END/ERROR notices, each step's START and STOP (ZZZZ_BEGIN_TIME: the
+-- step's start) and its MESSAGE lines (ZZZZ_KIND blank); Z_ADD is when.
+CREATE TABLE IF NOT EXISTS zzzz_i_time_log_table(
+ z_add timestamp default now() not null, z_add_person char(8) default ' ' not null, z_last_computer char(15) default ' ' not null, z_last_job char(10) default ' ' not null,
+ zzzz_job char(10) default ' ' not null, zzzz_kind char(5) default ' ' not null, zzzz_begin_time char(17) default ' ' not null,
+ zzzz_log varchar(200) default ' ' not null);
+
 -- TEST runs read their settings from I_<SYS>_TEST_MAST_ZZZZ.ZZZZ_ETC_TABLE.
 SET ROLE NONE;
 DO $$BEGIN EXECUTE format('SET ROLE %I', 'i_' || substr(current_database(), 3) || '_test_dbo_zzzz'); END$$;

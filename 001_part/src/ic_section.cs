@@ -479,7 +479,7 @@ public class ic_section{
                     if(false==z.to_int(ref w_data_o.length2,str9,'+')) goto EXIT2;
                     break;
                 case "@COLOR":
-                    if(true==z.equal(w_kind_s,"SET","DATA")){
+                    if(true==z.equal(w_kind_s,"SET","DATA") && 'T'!=z.program_c){
                         w_data_o.color(str9,z);
                         z.program_o.display(2,w_data_o,w_kind_s);
                     }
@@ -943,6 +943,7 @@ public class ic_section{
         case "MESSAGE":
             z.program_o.sw_text_b=false;
             if(0!=int2) goto LOOP1;
+            if('T'==z.program_c){z.insert_time_log("",z.job_s,"",""==opt1_s?z.err_s:opt1_s.Replace('\n',' ').Replace('\r',' '));goto LOOP1;}
             z.program_o.display_msg(""==opt1_s?z.err_s:opt1_s.Replace('\n',' ').Replace('\r',' '));
             goto LOOP1;
         case "NOP":
@@ -1003,6 +1004,7 @@ public class ic_section{
             }
             goto EXIT6;
         case "TIMER":
+            if('T'==z.program_c) goto EXIT9;
             z.program_o.sw_text_b=false;
             if(0!=int2) goto LOOP1;
             try{int1=Convert.ToInt32(opt1_s);}
@@ -1076,6 +1078,16 @@ public class ic_section{
             z.program_o.sw_text_b=false;
             if(0!=int2) goto LOOP1;
             z.beep();
+            goto LOOP1;
+        case "BODY":
+            if('T'!=z.program_c) goto EXIT9;
+            if(0!=int2) goto LOOP1;
+            z.cgi_body();
+            goto case "HEAD";
+        case "HEAD":
+            if('T'!=z.program_c) goto EXIT9;
+            if(0!=int2) goto LOOP1;
+            System.Console.WriteLine(opt1_s);
             goto LOOP1;
         default:
             break;
@@ -1489,7 +1501,7 @@ public class ic_section{
                 opt5_s="*(TEST)*"+opt5_s;
                 opt6_s="*(TEST)*"+opt6_s;}
             str1="To="+opt3_s+"\nFrom="+opt4_s+"\nSubject="+opt5_s+"\nBody="+opt6_s;
-            if(System.Windows.Forms.DialogResult.OK!=System.Windows.Forms.MessageBox.Show(str1,"SMTP",System.Windows.Forms.MessageBoxButtons.OKCancel)) goto LOOP8;
+            if('T'!=z.program_c && System.Windows.Forms.DialogResult.OK!=System.Windows.Forms.MessageBox.Show(str1,"SMTP",System.Windows.Forms.MessageBoxButtons.OKCancel)) goto LOOP8;
             for(int1=0;;){
                 int3=opt3_s.IndexOf(';',int1);
                 str8=(-1==int3?opt3_s.Substring(int1):opt3_s.Substring(int1,int3-int1)).Trim();
@@ -1524,7 +1536,7 @@ public class ic_section{
         goto EXIT3;
     EXIT13: z.program_o.sql_cnt_ix[int13]=0;
     EXIT11: int3=0;
-    EXIT12: if(w_sql_a.Count<=z.program_o.sql_cnt_ix[int13]){z.err_s=(string)z.lang_a[z.txt_not_found];goto LOOP1;}
+    EXIT12: if(w_sql_a.Count<=z.program_o.sql_cnt_ix[int13]){if('T'!=z.program_c) z.err_s=(string)z.lang_a[z.txt_not_found];goto LOOP1;}
         if(false==edit_word(ref str8,",}")) goto EXIT2;
         if(""!=str8 && false==set_name(ref w_data_o,ref w_kind_s,str8)) goto EXIT2;
         int3++;
@@ -1733,7 +1745,7 @@ public class ic_section{
         int1=w_data_o.set(i_s,z);
         z.trace(0,w_data_o.name_s+"=\""+w_data_o.data_s.Replace("\"","\"\"")+"\"");
         if(9!=int1){
-            if("WORK"!=w_kind_s && "KEEP"!=w_kind_s) z.program_o.display(2,w_data_o,w_kind_s);
+            if("WORK"!=w_kind_s && "KEEP"!=w_kind_s && 'T'!=z.program_c) z.program_o.display(2,w_data_o,w_kind_s);
             if("SET"==w_kind_s && "SET"!=z.program_o.now_kind_s) w_data_o.data_save_s=w_data_o.data_s;
             if("KEEP"==w_kind_s) z.program_o.set_keep(w_data_o.name_s.Substring(1),i_s);
         }

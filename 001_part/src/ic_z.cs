@@ -134,6 +134,7 @@ public class ic_z {
   public ic_program_list program_list_o;
   public ic_program program_o;
   public ic_sql sql_o;
+  private ic_sql time_sql_o;
   public ic_sc sc_o;
   public ic_form form_o;
   public ArrayList security_a=new ArrayList();
@@ -166,6 +167,12 @@ public class ic_z {
   public string job_s="ZZZZ000000";
   public string hh_s="";
   public string mm_s="";
+  public string jobg_job_s="";
+  public string jobg_begin_time_s="";
+  public string jobg_begin_job_s="";
+  public string jobg_begin_menu_s="";
+  public string begin_time_s="";
+  public string end_time_s="";
   public string menu_permission_s="ZZZZ";
   public string lang_s="JA";
   public string lang_system_s="";
@@ -355,14 +362,6 @@ public class ic_z {
     sql_o=new ic_sql(this);
     socket_o=new ic_socket();
     sf_o=new StringFormat();
-  }
-  //========================================================================
-  public ic_z(ic_sc i_sc_o,ic_form i_form_o) {
-    set();
-    window_write_o=new ic_write(this);
-    form_x_desktop=X_MAX;form_y_desktop=Y_MAX;
-    sc_o=i_sc_o;
-    form_o=i_form_o;
     font_o=new Font(font_org_s,(float)font_org_i);
     font_s=font_org_s;
     brush_ox=new Brush[11];
@@ -379,6 +378,14 @@ public class ic_z {
     brush_ox[10]=new SolidBrush(Color.FromArgb(192,128,255));
     security_a.Add(new ic_data("ZZZZ_PERSON","","S",2,0,8,8,1,this));
     security_a.Add(new ic_data("ZZZZ_PASSWORD","","S",2,0,16,16,1,this));
+  }
+  //========================================================================
+  public ic_z(ic_sc i_sc_o,ic_form i_form_o) {
+    set();
+    window_write_o=new ic_write(this);
+    form_x_desktop=X_MAX;form_y_desktop=Y_MAX;
+    sc_o=i_sc_o;
+    form_o=i_form_o;
   }
   //========================================================================
   public Brush brush(char i_color_c) {
@@ -1457,6 +1464,68 @@ public class ic_z {
         "UPDATE "+wd+" SET ZZZZ_USE=ZZZZ_USE+1,Z_CANCEL=NULL"+wa))
         return SW_ERROR;
     return SW_OFF;
+  }
+  //========================================================================
+  // TIME's status row of a job group in _I_TIME_TABLE, one a start slot (job, hh, mm, as the
+  // caller gives them): RUN with the step at each step, blank with the end time at the end, ERROR
+  // with the end time and the error.
+  public void update_time(string i_status_s,string i_text_s) {
+    string wd=sql_o.m_real_dbo_zzzz()+"_I_TIME_TABLE";
+    string wi=sql_char(jobg_job_s)+","+sql_char(hh_s)+","+sql_char(mm_s);
+    string wa=" WHERE ZZZZ_JOB="+sql_char(jobg_job_s)+" AND ZZZZ_HH="+sql_char(hh_s)
+        +" AND ZZZZ_MM="+sql_char(mm_s);
+    time_sql("INSERT INTO "+wd+"("+z_insert_name()+",ZZZZ_JOB,ZZZZ_HH,ZZZZ_MM) SELECT "
+        +z_insert_value()+","+wi+" "+db_o.from_dual_s
+        +" WHERE NOT EXISTS(SELECT ZZZZ_JOB FROM "+wd+wa+")");
+    time_sql("UPDATE "+wd+" SET "+z_update("CHANGE","")+",ZZZZ_STATUS="+sql_char(i_status_s)
+        +",ZZZZ_BEGIN_TIME="+sql_char(jobg_begin_time_s)+",ZZZZ_END_TIME="
+        +sql_char("RUN"==i_status_s ? "" : ""!=end_time_s ? end_time_s : datetime(DateTime.Now,0))
+        +",ZZZZ_BEGIN_JOB="+sql_char(jobg_begin_job_s)+",ZZZZ_BEGIN_MENU="+sql_char(jobg_begin_menu_s)
+        +",ZZZZ_RUN_JOB="+sql_char(job_s)+",ZZZZ_ERROR="+sql_char(i_text_s)+wa);
+  }
+  //========================================================================
+  // A job group's BEGIN, END and ERROR notices go into the time log beside its steps' rows.
+  public void time_send(string i_begin_s,string i_job_s,string i_kind_s,string i_s) {
+    insert_time_log(i_begin_s,i_job_s,i_kind_s,i_s);
+  }
+  //========================================================================
+  // One row of _I_TIME_LOG_TABLE: START/STOP of a step (STOP with the step's begin time), a
+  // MESSAGE (kind blank) or a notice; Z_ADD is the database's time.
+  public void insert_time_log(string i_begin_s,string i_job_s,string i_kind_s,string i_s) {
+    time_sql("INSERT INTO "+sql_o.m_real_dbo_zzzz()+"_I_TIME_LOG_TABLE("+z_insert_name()
+        +",ZZZZ_JOB,ZZZZ_KIND,ZZZZ_BEGIN_TIME,ZZZZ_LOG) VALUES("+z_insert_value()+","
+        +sql_char(i_job_s)+","+sql_char(i_kind_s)+","+sql_char(i_begin_s)+","
+        +sql_char(set_form_length(i_s,200))+")");
+  }
+  //========================================================================
+  // The time rows go through a connection of their own, so that a script's connection and
+  // transaction stay as they are, and leave the script's error and SQL results untouched.
+  private void time_sql(string i_sql_s) {
+    string wa=err_s;string wd=err3_s;string wi=db_error_s;int wj=db_record_cnt;
+    if (null==time_sql_o) time_sql_o=new ic_sql(this);
+    if (SW_OFF!=time_sql_o.sql_dbo_zzzz(i_sql_s)) trace(1,"(TIME):"+err_s);
+    err_s=wa;err3_s=wd;db_error_s=wi;db_record_cnt=wj;
+  }
+  //========================================================================
+  // CGI: the page's body begins once (sw_cgi 2).
+  public void cgi_body() {
+    if (1!=sw_cgi) return;
+    Console.WriteLine("</head><body>");
+    sw_cgi=2;
+  }
+  //========================================================================
+  public void cgi_abort(string i_s) {
+    err_s=i_s;
+    trace(1,"(CGI):"+i_s);
+  }
+  //========================================================================
+  // CGI: closes the page, with the error (escaped) when there is one.
+  public void cgi_end() {
+    if (0==sw_cgi) return;
+    cgi_body();
+    if (""!=err_s) Console.WriteLine("<p class=\"red\">"
+        +System.Net.WebUtility.HtmlEncode(err_s+" "+err2_s)+"</p>");
+    Console.WriteLine("</body></html>");
   }
   //========================================================================
   public bool window_begin() {

@@ -36,7 +36,7 @@ public class ic_cgi {
    Console.WriteLine(".white,.WHITE{color:black;background:white}");
    Console.WriteLine(".maroon,.MAROON{color:white;background:maroon}");
    Console.WriteLine(".red,.RED{color:white;background:red}");
-   Console.WriteLine(".purple,PURPLE{color:white;background:purple}");
+   Console.WriteLine(".purple,.PURPLE{color:white;background:purple}");
    Console.WriteLine(".fuchsia,.FUCHSIA{color:black;background:fuchsia}");
    Console.WriteLine(".green,.GREEN{color:white;background:green}");
    Console.WriteLine(".lime,.LIME{color:black;background:lime}");
@@ -81,7 +81,7 @@ public class ic_cgi {
    string query_string_s = "";
    string request_method_s = Environment.GetEnvironmentVariable("REQUEST_METHOD");
    if ("GET" == request_method_s)
-    query_string_s = Environment.GetEnvironmentVariable("QUERY_STRING");
+    query_string_s = Environment.GetEnvironmentVariable("QUERY_STRING") ?? "";
    else {
     string content_length_s = Environment.GetEnvironmentVariable("CONTENT_LENGTH");
     if ("" != content_length_s) {

@@ -55,8 +55,7 @@ class time {
     rc = 9;
     goto label_end2;
    }
-   string pathinfo_s = Environment.GetEnvironmentVariable("PATH_INFO");
-   // The check compares with "" only, so a null PATH_INFO also passes and reaches ic_cgi.begin.
+   string pathinfo_s = Environment.GetEnvironmentVariable("PATH_INFO") ?? "";
    if ("" != pathinfo_s) {
     cgi_o = new ic_cgi(z);
     if (false == cgi_o.begin(pathinfo_s, i_arg_sx)) goto label_cgi;
@@ -227,7 +226,7 @@ class time {
   label_end2:;
   // The error log file is written only when rc is set, which happens on the startup failures that
   // jump to label_end2.
-  if (0 != rc) z.log_file(0, "ERROR("+z.job_s+")"+err_sub_s, "ERROR_"+z.job_s+".TXT");
+  if (0 != rc) z.log_file(0, "ERROR("+z.job_s+")"+z.err_s, "ERROR_"+z.job_s+".TXT");
  }//if (false == ic_version.version("TIME", i_arg_sx)) {
   z.cgi_end();
  }//static void Main(string[] i_arg_sx) {
