@@ -6,7 +6,7 @@
 --   psql -d i_demo -c "SELECT i6_permission('ABCD','<REAL password>','<TEST password>')"
 -- The passwords are the ones the option file holds (encoded) for REAL and TEST.
 
--- i6_permission: for REAL and TEST, the logins I_<SYS>_<RT>_<DBO|INP|OUT>_<PERM>, the schemas
+-- i6_permission: for REAL and TEST, the logins I_<SYS>_<RT>_<DBO|INP|OUT|LNK>_<PERM>, the schemas
 -- I_<SYS>_<RT>_<MAST|WORK>_<PERM>, and the views ZZZZ_SYS_<MAST|WORK>_<PERM>_<COLUMN|INDEX|OBJECT>_VIEW
 -- in I_<SYS>_<RT>_MAST_ZZZZ that describe the tables of those schemas.
 CREATE OR REPLACE FUNCTION i6_permission(i_perm text, i_realpw text, i_testpw text) RETURNS void AS $$
@@ -17,7 +17,7 @@ BEGIN
   i_perm := lower(i_perm);
   FOREACH rt IN ARRAY ARRAY['real','test'] LOOP
     pw := CASE rt WHEN 'real' THEN i_realpw ELSE i_testpw END;
-    FOREACH r IN ARRAY ARRAY['dbo','inp','out'] LOOP
+    FOREACH r IN ARRAY ARRAY['dbo','inp','out','lnk'] LOOP
       s := format('i_%s_%s_%s_%s', sys, rt, r, i_perm);
       IF NOT EXISTS (SELECT 1 FROM pg_roles WHERE rolname = s) THEN
         EXECUTE format('CREATE ROLE %I LOGIN', s);

@@ -996,7 +996,7 @@ public class ic_section{
             z.sql_count_123=z.db_affected_cnt;
             if("REAL"==z.test_s && "REAL"==z.real_test_s){
                 z.real_test_s="TEST";
-                if(false==z.edit(ref opt1_s,z.program_o.text_sx[1])) goto EXIT2;
+                if(false==z.edit(ref opt1_s,z.program_o.opt_org_sx[1])) goto EXIT2;
                 int8=z.sql_o.sql_usr(opt1_s,usr_s);
                 z.real_test_s="REAL";
                 goto EXIT6;

@@ -80,23 +80,22 @@ public class ic_sql {
     public int sql_dbo_zzzz_real_test(string i_sql_s) { return sql(sql_a, "SQL", z.test_s,"DBO","ZZZZ", i_sql_s,"","",""); }
     public int sql_usr(string i_sql_s,string i_usr_s) {return sql_usr(sql_a, i_sql_s, i_usr_s); }
     public int sql_usr(System.Collections.ArrayList i_a,string i_sql_s,string i_usr_s) { 
-        if ("LOGIN"==i_usr_s)  return sql(i_a,"SQL","" ,"" == z.program_o.login_id_s ? z.db_o.admin_s : z.program_o.login_id_s,"",i_sql_s,"","",z.program_o.login_password_s); 
-        else               return sql(i_a,"SQL",z.real_test_s,i_usr_s,"",i_sql_s,"","","");
+        return sql(i_a,"SQL",z.real_test_s,i_usr_s,"",i_sql_s,"","","");
     }
     public int sql_same(string i_sql_s) { return sql(sql_a, "SQL", z.real_test_s,"","",i_sql_s,"","",""); }
     public int sql(System.Collections.ArrayList i_a,string i_usr_s, string i_sql_s) {
-        if ("LOGIN" == i_usr_s) return sql(i_a, "SQL", "", "" == z.program_o.login_id_s ? z.db_o.admin_s : z.program_o.login_id_s, "", i_sql_s, "", "", z.program_o.login_password_s);
-        else               return sql(i_a, "SQL", z.real_test_s, i_usr_s, "", i_sql_s, "", "", "");
+        return sql(i_a, "SQL", z.real_test_s, i_usr_s, "", i_sql_s, "", "", "");
     }
     public int sql_sel(System.Collections.ArrayList i_a, string i_usr_s, string i_test_s, string i_sql_s) {
-        if ("LOGIN" == i_usr_s)  return sql(i_a, "SQL", "" , "" == z.program_o.login_id_s ? z.db_o.admin_s : z.program_o.login_id_s, z.program_o.sql_permission_s, i_sql_s, "", "",z.program_o.login_password_s); 
-        else               return sql(i_a, "SQL", "" == i_test_s ? z.real_test_s : i_test_s, i_usr_s, z.program_o.sql_permission_s, i_sql_s, "", "", "");
+        return sql(i_a, "SQL", "" == i_test_s ? z.real_test_s : i_test_s, i_usr_s, z.program_o.sql_permission_s, i_sql_s, "", "", "");
     }
 
     public int sql(System.Collections.ArrayList i_a,string i_sql_s, string i_real_test_s,string i_usr_s) {return sql(i_a, "SQL", i_real_test_s, i_usr_s, "", i_sql_s, "", "", "");}
     public int sql(System.Collections.ArrayList a_o,string i_option_s, string i_real_s, string i_usr_s, string i_permission_s, string i_sql_s, string i_file_s, string i_add_s, string i_encording_s) {
         string aaa_s;
 
+        // LOGIN is the program's own login (_LOGIN_ID, or the engine's administrator), used as given.
+        if ("LOGIN" == i_usr_s) { i_real_s = ""; i_usr_s = "" == z.program_o.login_id_s ? z.db_o.admin_s : z.program_o.login_id_s; }
         // An empty user keeps login_id_s and real_s from the previous call, which is what sql_same
         // relies on to run under whatever login was used last.
         if ("" != i_usr_s) {
@@ -139,9 +138,9 @@ public class ic_sql {
         // sql_d here would fail.
         if (0 == sw_sql) {z.err_s = "SQL NG(RDBMS NOT READY)"; return 5;}
 
-        // An empty real_s means a raw login, so the last argument is passed as the password;
-        // otherwise the password comes from the stored real or test password for that environment.
-        return sql_d(a_o,i_option_s, login_id_s, "" == real_s ? i_encording_s : ic_password.pwddb(real_s == "REAL" ? z.password_real_s : z.password_test_s, "_PASSWORD_" + real_s, z, "OUT"), i_sql_s, i_file_s, i_add_s, i_encording_s);
+        // An empty real_s means a raw login (LOGIN), with the program's login password; otherwise
+        // the password comes from the stored real or test password for that environment.
+        return sql_d(a_o,i_option_s, login_id_s, "" == real_s ? z.program_o.login_password_s : ic_password.pwddb(real_s == "REAL" ? z.password_real_s : z.password_test_s, "_PASSWORD_" + real_s, z, "OUT"), i_sql_s, i_file_s, i_add_s, i_encording_s);
     }
     public string sql_date() {
         return sql_time().Substring(0, 8);

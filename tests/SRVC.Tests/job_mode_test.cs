@@ -11,26 +11,9 @@ public class job_mode_test
 {
     static ic_z job()
     {
-        ic_z z = new ic_z(null, null);
-        z.program_list_o = new ic_program_list(z);
-        z.path_s = "/home/I/TMP";
-        z.lang_s = "EN";
-        Assert.True(z.lang("/home/I/"));
-        z.common_counter();
-        z.common_a.Add(new ic_data("!", z));
-        z.lang_system_s = "EN";
-        z.server_name_s = Environment.MachineName.ToUpper();
-        z.system_s = "DEMO";
-        z.program_c = 'J';
+        ic_z z = script.z('J');
         z.job_s = "DEMO010101";
         return z;
-    }
-
-    static int section(ic_z z, string i_section_s)
-    {
-        ic_data data_o = new ic_data("NAME", z);
-        data_o.section1_s = i_section_s;
-        return z.program_o.section_o.section("?", data_o);
     }
 
     [Fact]
@@ -44,7 +27,7 @@ public class job_mode_test
         using (new service(Path.GetTempPath() + "i6srvc_get.lock"))
         {
             ic_z z = job();
-            Assert.True(0 == section(z, "SERVER_GET{DATA}{GET.BIN};"), z.err_s);
+            Assert.True(0 == script.run(z, "SERVER_GET{DATA}{GET.BIN};"), z.err_s);
             Assert.Equal(data_b, File.ReadAllBytes("/home/I/TMP/GET.BIN"));
         }
     }
@@ -60,7 +43,7 @@ public class job_mode_test
         using (new service(Path.GetTempPath() + "i6srvc_bat.lock"))
         {
             ic_z z = job();
-            Assert.True(0 == section(z, "SERVER_BAT{ARGS.SH}{a b};"), z.err_s);
+            Assert.True(0 == script.run(z, "SERVER_BAT{ARGS.SH}{a b};"), z.err_s);
             Assert.Equal("/home/I/TMP/DEMO.I/REAL\nEN REAL DEMO DEMO010101 a b\n", File.ReadAllText("/home/I/TMP/DEMO.I/REAL/BAT.TXT"));
         }
     }
