@@ -26,8 +26,9 @@ public class table_test
             + "DBO_GRANT_PERMISSION{?_M?01_SCRIPT_C}{}{ZZZZ}{};DBO_GRANT_PERMISSION{?_M?01_SCRIPT_T}{}{ZZZZ}{};DBO_REVOKE_PERMISSION{?_M?01_SCRIPT_T}{}{ZZZZ}{};"), z.err_s + " " + z.err3_s);
         Assert.Equal("A apple 2|B found/none/CODE/SCRIPT_NAME,QTY/Script name 0", db.scalar("SELECT string_agg(code||' '||script_name||' '||qty,'|' ORDER BY code) FROM " + T + "c"));
         Assert.Equal("abcd01_script_c0,abcd01_script_c1,abcd01_script_t0", db.scalar("SELECT string_agg(indexname,',' ORDER BY indexname) FROM pg_indexes WHERE indexname LIKE 'abcd01_script_%'"));
-        Assert.Equal("character varying(60) A,B True False", db.scalar("SELECT format_type(atttypid,atttypmod) FROM pg_attribute WHERE attrelid='" + T + "t'::regclass AND attname='script_name'") + " "
+        Assert.Equal("character varying(60) A,B True True False", db.scalar("SELECT format_type(atttypid,atttypmod) FROM pg_attribute WHERE attrelid='" + T + "t'::regclass AND attname='script_name'") + " "
             + db.scalar("SELECT string_agg(code,',') FROM " + T + "v") + " "
+            + db.scalar("SELECT has_table_privilege('i_demo_real_dbo_zzzz','" + T + "v','DELETE')") + " "
             + db.scalar("SELECT has_table_privilege('i_demo_real_out_zzzz','" + T + "c','SELECT')") + " "
             + db.scalar("SELECT has_table_privilege('i_demo_real_out_zzzz','" + T + "t','SELECT')"));
 
