@@ -26,10 +26,7 @@ public class input_test
         string[] lines_sx = new string[head_sx.Length + i_lines_sx.Length];
         head_sx.CopyTo(lines_sx, 0);
         i_lines_sx.CopyTo(lines_sx, head_sx.Length);
-        job_test.program("ABCD010102", i_kind_s, "X", lines_sx);
-        menu_app app_o = new menu_app();
-        Assert.True(app_o.job("ABCD010102"), app_o.z.err_s);
-        return app_o;
+        return menu_app.start("ABCD010102", i_kind_s, "X", lines_sx);
     }
 
     [Fact]

@@ -3,20 +3,8 @@ using System.Threading;
 using Xunit;
 
 // Job mode ('J'): the program read from the tables, behind the licence check.
-public class job_test
+public class job_test : job_rows
 {
-    const string M = "i_demo_real_mast_zzzz.";
-
-    public static void program(string i_job_s, string i_kind_s, string i_security_s, params string[] i_lines_sx)
-    {
-        db.scalar("DELETE FROM " + M + "zzzz_i_menu_table WHERE zzzz_menu0||zzzz_menu1||zzzz_menu2||zzzz_menu3=@p0;"
-            + "DELETE FROM " + M + "zzzz_i_program_table WHERE zzzz_job=@p0;"
-            + "INSERT INTO " + M + "zzzz_i_menu_table(zzzz_lang,zzzz_menu0,zzzz_menu1,zzzz_menu2,zzzz_menu3,zzzz_permission,zzzz_security,zzzz_program_kind,zzzz_menu)"
-            + " VALUES('EN',substr(@p0,1,4),substr(@p0,5,2),substr(@p0,7,2),substr(@p0,9,2),substr(@p0,1,4),@p1,@p2,'Job '||@p0)", i_job_s, i_security_s, i_kind_s);
-        for (int i = 0; i < i_lines_sx.Length; i++)
-            db.scalar("INSERT INTO " + M + "zzzz_i_program_table(zzzz_job,zzzz_seq,zzzz_program) VALUES(@p0,@p1,@p2)", i_job_s, i + 1, i_lines_sx[i]);
-    }
-
     [Fact]
     public void job_program_from_the_table_runs_under_its_permission()
     {
@@ -132,9 +120,7 @@ public class login_test
     [Fact]
     public void wrong_password_counts_an_error_and_the_right_one_signs_in()
     {
-        db.scalar("DELETE FROM i_demo_real_mast_zzzz.zzzz_i_security_table WHERE zzzz_person='TESTER';"
-            + "INSERT INTO i_demo_real_mast_zzzz.zzzz_i_security_table(zzzz_person,zzzz_password,zzzz_person_name,zzzz_permission) VALUES('TESTER',@p0,'Tester','ABCD')",
-            menu_app.password("pwd", "TESTER", "SETUP", "SECRET"));
+        job_test.person("TESTER", "Tester");
         job_test.program("ABCD010104", "INPUT", "P", "PROGRAM=NOT", "BEGIN", "=SET{_ESC=1};", "DATA=NAME{20,0,S,L}");
         using (menu_app app_o = new menu_app())
         {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -40,12 +41,27 @@ public class menu_app : IDisposable
         host_o.Invoke((Action)(() =>
         {
             form_o = new ic_form(new[] { "NO_SCRIPT_EN.TXT" });
+            // on_load ends at the missing script with sw_err set: cleared before a paint shows it.
+            form_o.Load += (a, b) =>
+            {
+                sc_o = (ic_sc)form_o.Controls[0];
+                z = (ic_z)typeof(ic_sc).GetField("z", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sc_o);
+                z.sw_err = z.SW_OFF;
+            };
             form_o.Shown += (a, b) => shown_o.Set();
             form_o.Show();
         }));
         Assert.True(shown_o.WaitOne(30000), "no window");
-        sc_o = (ic_sc)form_o.Controls[0];
-        z = (ic_z)typeof(ic_sc).GetField("z", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sc_o);
+        z.exe_name_s = Path.Combine(run.out_s, "I6MENUU.exe");    // set() takes it from the command line
+    }
+
+    // The window in job mode for job i_job_s, once its menu row and program lines are written.
+    public static menu_app start(string i_job_s, string i_kind_s, string i_security_s, params string[] i_lines_sx)
+    {
+        job_rows.program(i_job_s, i_kind_s, i_security_s, i_lines_sx);
+        menu_app app_o = new menu_app();
+        Assert.True(app_o.job(i_job_s), app_o.z.err_s);
+        return app_o;
     }
 
     public static object password(string i_name_s, params object[] i_args)
@@ -69,12 +85,12 @@ public class menu_app : IDisposable
     {
         ui(() =>
         {
-            z.sw_err = z.SW_OFF;
             z.lang_s = z.lang_system_s = "EN";
             z.server_name_s = Environment.MachineName.ToUpper();
             z.system_s = "DEMO";
             z.set_db_soft("P15");
             z.setup_s = "SETUP";
+            z.exe_option_s = z.exe_param_s + " " + z.server_name_s + "_DEMO.I";
             z.password_real_s = (string)password("pwddb", "realpw", "_PASSWORD_REAL", z, "IN");
             z.password_test_s = (string)password("pwddb", "testpw", "_PASSWORD_TEST", z, "IN");
             return 0;
@@ -149,21 +165,62 @@ public class menu_app : IDisposable
         foreach (string k_s in i_s.Split(' ')) done(press((Keys)Enum.Parse(typeof(Keys), k_s), '\0'));
     }
 
+    // A Ctrl key as X gives it: the key down, then its control character.
+    public void ctrl(char i_c)
+    {
+        done(press(Keys.Control | (Keys.A + (i_c - 'A')), (char)(i_c - 'A' + 1)));
+    }
+
     // A key that makes the program show its error dialog, answered with OK as a user does.
     public void key_ok(string i_s)
     {
-        IAsyncResult r_o = press((Keys)Enum.Parse(typeof(Keys), i_s), '\0');
-        string ok_s = null;
-        for (int i = 0; i < 300 && null == ok_s; i++, Thread.Sleep(100))
-            ok_s = ui(() => Application.OpenForms.Cast<Form>().Where(f_o => f_o != form_o && f_o.Visible)
+        ok(press((Keys)Enum.Parse(typeof(Keys), i_s), '\0'));
+    }
+
+    public void ctrl_ok(char i_c)
+    {
+        ok(press(Keys.Control | (Keys.A + (i_c - 'A')), (char)(i_c - 'A' + 1)));
+    }
+
+    // Clicks the dialog's OK until the key's work is done: a dialog only just shown may miss a click.
+    void ok(IAsyncResult r_o)
+    {
+        for (int i = 0; i < 60 && !r_o.IsCompleted; i++, r_o.AsyncWaitHandle.WaitOne(1000))
+        {
+            string ok_s = ui(() => Application.OpenForms.Cast<Form>().Where(f_o => f_o != form_o && f_o.Visible)
                 .SelectMany(f_o => f_o.Controls.OfType<Button>()).Where(b_o => "OK" == b_o.Text).Select(b_o => b_o.Handle.ToString()).FirstOrDefault());
-        Assert.NotNull(ok_s);
-        screen.xdotool("mousemove --window " + ok_s + " 10 10 click 1");
+            if (null != ok_s) screen.xdotool("mousemove --window " + ok_s + " 10 10 click 1");
+        }
         done(r_o);
     }
 
     public void Dispose()
     {
-        host_o.Invoke((Action)(() => { if (!form_o.IsDisposed) form_o.Close(); }));
+        // Mono leaves the owned list box open when its owner closes; the program's process ends there.
+        host_o.Invoke((Action)(() => { foreach (Form f_o in form_o.OwnedForms) f_o.Close(); if (!form_o.IsDisposed) form_o.Close(); }));
+    }
+}
+
+// A job's menu row and its program lines, as job mode reads them.
+public class job_rows
+{
+    protected const string M = "i_demo_real_mast_zzzz.";
+
+    public static void program(string i_job_s, string i_kind_s, string i_security_s, params string[] i_lines_sx)
+    {
+        db.scalar("DELETE FROM " + M + "zzzz_i_menu_table WHERE zzzz_menu0||zzzz_menu1||zzzz_menu2||zzzz_menu3=@p0;"
+            + "DELETE FROM " + M + "zzzz_i_program_table WHERE zzzz_job=@p0;"
+            + "INSERT INTO " + M + "zzzz_i_menu_table(zzzz_lang,zzzz_menu0,zzzz_menu1,zzzz_menu2,zzzz_menu3,zzzz_permission,zzzz_security,zzzz_program_kind,zzzz_menu)"
+            + " VALUES('EN',substr(@p0,1,4),substr(@p0,5,2),substr(@p0,7,2),substr(@p0,9,2),substr(@p0,1,4),@p1,@p2,'Job '||@p0)", i_job_s, i_security_s, i_kind_s);
+        for (int i = 0; i < i_lines_sx.Length; i++)
+            db.scalar("INSERT INTO " + M + "zzzz_i_program_table(zzzz_job,zzzz_seq,zzzz_program) VALUES(@p0,@p1,@p2)", i_job_s, i + 1, i_lines_sx[i]);
+    }
+
+    // A person of permission ABCD who signs in with the password SECRET.
+    public static void person(string i_person_s, string i_name_s)
+    {
+        db.scalar("DELETE FROM " + M + "zzzz_i_security_table WHERE zzzz_person=@p0;"
+            + "INSERT INTO " + M + "zzzz_i_security_table(zzzz_person,zzzz_password,zzzz_person_name,zzzz_permission) VALUES(@p0,@p1,@p2,'ABCD')",
+            i_person_s, menu_app.password("pwd", i_person_s, "SETUP", "SECRET"), i_name_s);
     }
 }

@@ -5,23 +5,12 @@ using Xunit;
 // MENU in file mode ('F'): a script file run as a user runs it, under Xvfb, against PostgreSQL.
 public class file_mode_test
 {
-    static string script(string i_name_s, string i_text_s)
-    {
-        string dir_s = Path.Combine(Path.GetTempPath(), "i6_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir_s);
-        File.WriteAllText(Path.Combine(dir_s, i_name_s), i_text_s);
-        return dir_s;
-    }
-
-    const string LOGIN = "PROGRAM=NOT\nBEGIN\n=SET{_ESC=1};\n=SET{_DB_SOFT='P15'};\n=SET{_SYSTEM='DEMO'};\n"
-        + "=SET{_LOGIN_ID='postgres'};\n=SET{_LOGIN_PASSWORD='pgpass'};\n";
-
     [Fact]
     public void typed_value_is_inserted_and_selected_back()
     {
         db.scalar("CREATE TABLE IF NOT EXISTS file_mode_t(name varchar(40))");
         db.scalar("DELETE FROM file_mode_t");
-        string dir_s = script("DB_EN.TXT", LOGIN
+        string dir_s = screen.script("DB_EN.TXT", screen.LOGIN
             + "DATA=NAME{20,0,S,L}\n"
             + "=LOGIN_SQL{INSERT INTO file_mode_t(name) VALUES('?NAME?')};\n"
             + "=LOGIN_SQL1{SELECT name FROM file_mode_t};\n"

@@ -12,12 +12,21 @@ public class screen : IDisposable
 {
     public Process process_o;
     public string window_s;
+    readonly string dir_s;
 
-    public screen(string i_dir_s, string i_args_s, string i_window_s = "I VER ")
+    // With i_beep_b, HOME is i_dir_s and its .asoundrc sends ALSA's default device to BEEP.RAW.
+    public screen(string i_dir_s, string i_args_s, string i_window_s = "I VER ", bool i_beep_b = false)
     {
+        dir_s = i_dir_s;
         ProcessStartInfo p_o = new ProcessStartInfo("sh", "-c \"exec mono " + Path.Combine(run.out_s, "I6MENUU.exe") + " " + i_args_s + " >MENU.LOG 2>&1\"");
         p_o.UseShellExecute = false;
         p_o.WorkingDirectory = i_dir_s;
+        if (i_beep_b)
+        {
+            File.WriteAllText(Path.Combine(i_dir_s, ".asoundrc"), "pcm.!default { type file slave.pcm \"null\" file \""
+                + Path.Combine(i_dir_s, "BEEP.RAW") + "\" format \"raw\" truncate false }\n");
+            p_o.EnvironmentVariables["HOME"] = i_dir_s;
+        }
         process_o = Process.Start(p_o);
         if (null == i_window_s) return;
         try { window_s = wait_window(i_window_s); }
@@ -28,15 +37,7 @@ public class screen : IDisposable
 
     public static string xdotool(string i_args_s)
     {
-        ProcessStartInfo p_o = new ProcessStartInfo("xdotool", i_args_s);
-        p_o.UseShellExecute = false;
-        p_o.RedirectStandardOutput = true;
-        using (Process x_o = Process.Start(p_o))
-        {
-            string out_s = x_o.StandardOutput.ReadToEnd();
-            x_o.WaitForExit();
-            return out_s.Trim();
-        }
+        return run.program("xdotool", i_args_s).Trim();
     }
 
     // The first visible window whose name matches, within 30 s.
@@ -93,6 +94,26 @@ public class screen : IDisposable
     {
         Assert.True(process_o.WaitForExit(30000), "MENU did not end");
         return process_o.ExitCode;
+    }
+
+    // The sound MENU's beeps wrote, once it has ended (ALSA writes it when the device closes).
+    public long beep()
+    {
+        FileInfo f_o = new FileInfo(Path.Combine(dir_s, "BEEP.RAW"));
+        return f_o.Exists ? f_o.Length : 0;
+    }
+
+    // The head of a file-mode script: a NOT program that Esc leaves, logged in to i_demo as postgres.
+    public const string LOGIN = "PROGRAM=NOT\nBEGIN\n=SET{_ESC=1};\n=SET{_DB_SOFT='P15'};\n=SET{_SYSTEM='DEMO'};\n"
+        + "=SET{_LOGIN_ID='postgres'};\n=SET{_LOGIN_PASSWORD='pgpass'};\n";
+
+    // A new folder holding the script file i_name_s.
+    public static string script(string i_name_s, string i_text_s)
+    {
+        string dir_s = Path.Combine(Path.GetTempPath(), "i6_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir_s);
+        File.WriteAllText(Path.Combine(dir_s, i_name_s), i_text_s);
+        return dir_s;
     }
 
     public void Dispose()
