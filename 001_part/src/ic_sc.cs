@@ -1684,12 +1684,14 @@ public class ic_sc: ScrollableControl {
   }
   /// <summary>
   /// Polls every 1 ms until input is pending, then cancels the socket receive and confirms with
-  /// Enter.
+  /// Enter, once: ticks already running on other threads find the timer stopped.
   /// </summary>
   private void on_timer_udp(object i_o, ElapsedEventArgs i_e){
-    if(1!=z.sw_keyboard)
-      return;
-    timer_udp_o.Stop();
+    lock(timer_udp_o){
+      if(1!=z.sw_keyboard || !timer_udp_o.Enabled)
+        return;
+      timer_udp_o.Stop();
+    }
     timer_udp_o.Close();
     z.socket_o.receive_cancel();
     if(0!=z.sw_beep_udp)

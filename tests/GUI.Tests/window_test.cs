@@ -72,7 +72,7 @@ public class window_test
     }
 
     // SEND from the job window reaches a file-mode window waiting in RECEIVE_BEEP: it beeps and
-    // takes the message as Enter, with the sender in the _RECEIVE... names.
+    // takes the message as Enter, once, with the sender in the _RECEIVE... names.
     [Fact]
     public void send_reaches_a_receive_beep_window()
     {
@@ -87,6 +87,8 @@ public class window_test
             app_o.key("Return");
             string message_s = "Hello window|ABCD010113|" + Environment.MachineName.ToUpper() + "|1";
             Assert.Equal(message_s, screen.wait<object>(message_s, () => db.scalar("SELECT data||'|'||job||'|'||computer||'|'||sw FROM message_t")));
+            System.Threading.Thread.Sleep(3000);
+            Assert.Equal(1L, db.scalar("SELECT count(*) FROM message_t"));    // the field is confirmed once
             r_o.key("Escape");
             Assert.Equal(0, r_o.exit());
             Assert.True(0 < r_o.beep());
