@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.OracleClient;
 
-internal delegate int sql(ArrayList o_data_a, string i_command_s, string i_user_id_s, string i_passwd_s, string i_sql_s, string i_file_s, string i_add_s, string i_encode_s);
+internal delegate int sql(ArrayList o_data_a, string i_command_s, string i_user_id_s, string i_passwd_s, string i_sql_s, string i_file_s, string i_add_s, string i_encode_s, string[] i_value_sx);
 internal delegate void transaction(int i_commit);
 internal delegate void close(int i_commit);
 
@@ -48,7 +48,7 @@ public class ic_sql_o
 
     // 【解説】　SQLを発行する
     //  FILE=結果をpath_s配下のファイルに出力する  FILE2=結果を引数で指定したファイル名に出力する
-    public int sql(ArrayList o_data_a, string i_command_s, string i_user_id_s, string i_passwd_s, string i_sql_s, string i_file_s, string i_add_s, string i_encode_s)
+    public int sql(ArrayList o_data_a, string i_command_s, string i_user_id_s, string i_passwd_s, string i_sql_s, string i_file_s, string i_add_s, string i_encode_s, string[] i_value_sx)
     {
         int w_rtn_i = 0;
         z.db_cancel = -1;
@@ -57,7 +57,7 @@ public class ic_sql_o
 
         if (OFF != sw && i_user_id_s != user_id_s) close(z.COMMIT);
         user_id_s = i_user_id_s;
-        if (!sql_exec(o_data_a, i_command_s, i_user_id_s, i_passwd_s, i_sql_s, i_file_s, i_add_s, i_encode_s))
+        if (!sql_exec(o_data_a, i_command_s, i_user_id_s, i_passwd_s, i_sql_s, i_file_s, i_add_s, i_encode_s, i_value_sx))
         {
             /* エラー */
             w_rtn_i = 5;
@@ -71,7 +71,7 @@ public class ic_sql_o
     }
 
     // 正常終了ならtrue エラーならfalse
-    private bool sql_exec(ArrayList o_data_a, string i_command_s, string i_user_id_s, string i_passwd_s, string i_sql_s, string i_file_s, string i_add_s, string i_encode_s)
+    private bool sql_exec(ArrayList o_data_a, string i_command_s, string i_user_id_s, string i_passwd_s, string i_sql_s, string i_file_s, string i_add_s, string i_encode_s, string[] i_value_sx)
     {
         bool w_read_b;
         string w_s;
@@ -142,6 +142,8 @@ public class ic_sql_o
         z.sql_s = i_sql_s;
 
         oracle_command_o.CommandText = i_sql_s;
+        oracle_command_o.Parameters.Clear();
+        for (int j = 0; null != i_value_sx && i_value_sx.Length > j; j++) oracle_command_o.Parameters.Add(new OracleParameter("p" + j, i_value_sx[j]));
         oracle_command_o.Connection = oracle_connection_o;
         try
         {

@@ -76,6 +76,8 @@ public class ic_sql {
 
 
     public int sql_dbo_zzzz(string i_sql_s) {return sql(sql_a, "SQL", "REAL","DBO","ZZZZ", i_sql_s,"","",""); }
+    // i_value_sx: the values of the markers parameter(0), parameter(1), ... in i_sql_s, in order.
+    public int sql_dbo_zzzz(string i_sql_s, string[] i_value_sx) { return sql(sql_a, "SQL", "REAL", "DBO", "ZZZZ", i_sql_s, "", "", "", i_value_sx); }
     public int sql_dbo_zzzz(System.Collections.ArrayList i_a ,string i_sql_s) { return sql(i_a, "SQL", "REAL", "DBO", "ZZZZ", i_sql_s, "", "", ""); }
     public int sql_dbo_zzzz_real_test(string i_sql_s) { return sql(sql_a, "SQL", z.test_s,"DBO","ZZZZ", i_sql_s,"","",""); }
     public int sql_usr(string i_sql_s,string i_usr_s) {return sql_usr(sql_a, i_sql_s, i_usr_s); }
@@ -91,7 +93,7 @@ public class ic_sql {
     }
 
     public int sql(System.Collections.ArrayList i_a,string i_sql_s, string i_real_test_s,string i_usr_s) {return sql(i_a, "SQL", i_real_test_s, i_usr_s, "", i_sql_s, "", "", "");}
-    public int sql(System.Collections.ArrayList a_o,string i_option_s, string i_real_s, string i_usr_s, string i_permission_s, string i_sql_s, string i_file_s, string i_add_s, string i_encording_s) {
+    public int sql(System.Collections.ArrayList a_o,string i_option_s, string i_real_s, string i_usr_s, string i_permission_s, string i_sql_s, string i_file_s, string i_add_s, string i_encording_s, string[] i_value_sx = null) {
         string aaa_s;
 
         // LOGIN is the program's own login (_LOGIN_ID, or the engine's administrator), used as given.
@@ -140,8 +142,10 @@ public class ic_sql {
 
         // An empty real_s means a raw login (LOGIN), with the program's login password; otherwise
         // the password comes from the stored real or test password for that environment.
-        return sql_d(a_o,i_option_s, login_id_s, "" == real_s ? z.program_o.login_password_s : ic_password.pwddb(real_s == "REAL" ? z.password_real_s : z.password_test_s, "_PASSWORD_" + real_s, z, "OUT"), i_sql_s, i_file_s, i_add_s, i_encording_s);
+        return sql_d(a_o,i_option_s, login_id_s, "" == real_s ? z.program_o.login_password_s : ic_password.pwddb(real_s == "REAL" ? z.password_real_s : z.password_test_s, "_PASSWORD_" + real_s, z, "OUT"), i_sql_s, i_file_s, i_add_s, i_encording_s, i_value_sx);
     }
+    // The marker of value i_i in SQL text, as the provider of the back end in use takes it.
+    public string parameter(int i_i) { return "I" == z.db_s ? "?" : ("O" == z.db_s ? ":p" : "@p") + i_i; }
     public string sql_date() {
         return sql_time().Substring(0, 8);
     }

@@ -64,7 +64,7 @@ public class ic_sql_i {
 
     public int sql(ArrayList o_data_a, string i_command_s, string i_user_id_s,
         string i_passwd_s, string i_sql_s, string i_file_s, string i_add_s,
-        string i_encode_s) {
+        string i_encode_s, string[] i_value_sx) {
     
         int e = 0;
                             // エラー
@@ -182,6 +182,8 @@ public class ic_sql_i {
 
         z.sql_s = i_sql_s;
         db2_command_o.CommandText = i_sql_s;
+        db2_command_o.Parameters.Clear();
+        for(int j = 0; null != i_value_sx && i_value_sx.Length > j; j++) db2_command_o.Parameters.Add(new DB2Parameter("p" + j, i_value_sx[j]));
 
         // 接続
         db2_command_o.Connection = db2_connection_o;

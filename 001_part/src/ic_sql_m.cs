@@ -80,7 +80,7 @@ public class ic_sql_m {
     /// </summary>
     public int sql(ArrayList o_data_a, string i_command_s, string i_user_id_s,
         string i_passwd_s, string i_sql_s, string i_file_s, string i_add_s,
-        string i_encode_s) {
+        string i_encode_s, string[] i_value_sx) {
     
         int e = 0;
                             // エラー
@@ -196,6 +196,8 @@ public class ic_sql_m {
 
         z.sql_s = i_sql_s;
         mssql_command_o.CommandText = i_sql_s;
+        mssql_command_o.Parameters.Clear();
+        for(int j = 0; null != i_value_sx && i_value_sx.Length > j; j++) mssql_command_o.Parameters.Add(new SqlParameter("@p" + j, i_value_sx[j]));
 
         // 接続
         mssql_command_o.Connection = mssql_connection_o;

@@ -66,7 +66,7 @@ public class ic_sql_p {
 
     public int sql(ArrayList o_data_a, string i_command_s, string i_user_id_s,
         string i_passwd_s, string i_sql_s, string i_file_s, string i_add_s,
-        string i_encode_s) {
+        string i_encode_s, string[] i_value_sx) {
     
         int e = 0;
                             // エラー
@@ -188,6 +188,8 @@ public class ic_sql_p {
 
         z.sql_s = i_sql_s;
         npgsql_command_o.CommandText = i_sql_s;
+        npgsql_command_o.Parameters.Clear();
+        for(int j = 0; null != i_value_sx && i_value_sx.Length > j; j++) npgsql_command_o.Parameters.Add(new Npgsql.NpgsqlParameter("p" + j, i_value_sx[j]));
 
         // 接続
         npgsql_command_o.Connection = npgsql_connection_o;

@@ -1471,17 +1471,21 @@ public class ic_z {
   // with the end time and the error.
   public void update_time(string i_status_s,string i_text_s) {
     string wd=sql_o.m_real_dbo_zzzz()+"_I_TIME_TABLE";
-    string wi=sql_char(jobg_job_s)+","+sql_char(hh_s)+","+sql_char(mm_s);
-    string wa=" WHERE ZZZZ_JOB="+sql_char(jobg_job_s)+" AND ZZZZ_HH="+sql_char(hh_s)
-        +" AND ZZZZ_MM="+sql_char(mm_s);
     time_sql("INSERT INTO "+wd+"("+z_insert_name()+",ZZZZ_JOB,ZZZZ_HH,ZZZZ_MM) SELECT "
-        +z_insert_value()+","+wi+" "+db_o.from_dual_s
-        +" WHERE NOT EXISTS(SELECT ZZZZ_JOB FROM "+wd+wa+")");
-    time_sql("UPDATE "+wd+" SET "+z_update("CHANGE","")+",ZZZZ_STATUS="+sql_char(i_status_s)
-        +",ZZZZ_BEGIN_TIME="+sql_char(jobg_begin_time_s)+",ZZZZ_END_TIME="
-        +sql_char("RUN"==i_status_s ? "" : ""!=end_time_s ? end_time_s : datetime(DateTime.Now,0))
-        +",ZZZZ_BEGIN_JOB="+sql_char(jobg_begin_job_s)+",ZZZZ_BEGIN_MENU="+sql_char(jobg_begin_menu_s)
-        +",ZZZZ_RUN_JOB="+sql_char(job_s)+",ZZZZ_ERROR="+sql_char(i_text_s)+wa);
+        +z_insert_value()+","+sql_o.parameter(0)+","+sql_o.parameter(1)+","+sql_o.parameter(2)+" "
+        +db_o.from_dual_s+" WHERE NOT EXISTS(SELECT ZZZZ_JOB FROM "+wd+time_where(3)+")",
+        jobg_job_s,hh_s,mm_s,jobg_job_s,hh_s,mm_s);
+    time_sql("UPDATE "+wd+" SET "+z_update("CHANGE","")+",ZZZZ_STATUS="+sql_o.parameter(0)
+        +",ZZZZ_BEGIN_TIME="+sql_o.parameter(1)+",ZZZZ_END_TIME="+sql_o.parameter(2)
+        +",ZZZZ_BEGIN_JOB="+sql_o.parameter(3)+",ZZZZ_BEGIN_MENU="+sql_o.parameter(4)
+        +",ZZZZ_RUN_JOB="+sql_o.parameter(5)+",ZZZZ_ERROR="+sql_o.parameter(6)+time_where(7),
+        i_status_s,jobg_begin_time_s,"RUN"==i_status_s ? "" : ""!=end_time_s ? end_time_s : datetime(DateTime.Now,0),
+        jobg_begin_job_s,jobg_begin_menu_s,job_s,i_text_s,jobg_job_s,hh_s,mm_s);
+  }
+  // The start slot's row: the markers of its job, hh and mm are values i_i to i_i+2.
+  private string time_where(int i_i) {
+    return " WHERE ZZZZ_JOB="+sql_o.parameter(i_i)+" AND ZZZZ_HH="+sql_o.parameter(i_i+1)
+        +" AND ZZZZ_MM="+sql_o.parameter(i_i+2);
   }
   //========================================================================
   // A job group's BEGIN, END and ERROR notices go into the time log beside its steps' rows.
@@ -1494,16 +1498,19 @@ public class ic_z {
   public void insert_time_log(string i_begin_s,string i_job_s,string i_kind_s,string i_s) {
     time_sql("INSERT INTO "+sql_o.m_real_dbo_zzzz()+"_I_TIME_LOG_TABLE("+z_insert_name()
         +",ZZZZ_JOB,ZZZZ_KIND,ZZZZ_BEGIN_TIME,ZZZZ_LOG) VALUES("+z_insert_value()+","
-        +sql_char(i_job_s)+","+sql_char(i_kind_s)+","+sql_char(i_begin_s)+","
-        +sql_char(set_form_length(i_s,200))+")");
+        +sql_o.parameter(0)+","+sql_o.parameter(1)+","+sql_o.parameter(2)+","+sql_o.parameter(3)+")",
+        i_job_s,i_kind_s,i_begin_s,set_form_length(i_s,200));
   }
   //========================================================================
   // The time rows go through a connection of their own, so that a script's connection and
-  // transaction stay as they are, and leave the script's error and SQL results untouched.
-  private void time_sql(string i_sql_s) {
+  // transaction stay as they are, and leave the script's error and SQL results untouched. The
+  // values go to the database as parameters, in the order of their markers, blank as sql_char
+  // gives it.
+  private void time_sql(string i_sql_s,params string[] i_value_sx) {
     string wa=err_s;string wd=err3_s;string wi=db_error_s;int wj=db_record_cnt;
+    for (int wk=0;i_value_sx.Length>wk;wk++) i_value_sx[wk]=space(i_value_sx[wk]);
     if (null==time_sql_o) time_sql_o=new ic_sql(this);
-    if (SW_OFF!=time_sql_o.sql_dbo_zzzz(i_sql_s)) trace(1,"(TIME):"+err_s);
+    if (SW_OFF!=time_sql_o.sql_dbo_zzzz(i_sql_s,i_value_sx)) trace(1,"(TIME):"+err_s);
     err_s=wa;err3_s=wd;db_error_s=wi;db_record_cnt=wj;
   }
   //========================================================================

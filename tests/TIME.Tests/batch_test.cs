@@ -17,16 +17,24 @@ public class batch_test
         Assert.Equal("|ZZZZ590101|ZZZZ590101|Step 01|true|", time_app.status("ZZZZ590101"));
     }
 
+    // The step's MESSAGE and the error hold a quote, a backslash and a '?': the log rows and the
+    // status row keep them unchanged.
     [Fact]
     public void failing_step_ends_the_group_with_error_status_and_notice()
     {
-        time_app.steps("ABCD5902", "OUTPUT", "=MESSAGE{one};", "=SQL{SELECT x FROM abcd5902_none};", "=MESSAGE{three};");
+        const string Q = "'Q'||chr(39)||'B'||chr(92)||'M'||chr(63)";    // Q'B\M?
+        time_app.steps("ABCD5902", "OUTPUT", "=SQL1{SELECT " + Q + "};SQL1_NEXT{WA};MESSAGE{?WA?};", "=SQL{SELECT CAST(" + Q + " AS integer)};", "=MESSAGE{three};");
         time_app t_o = new time_app();
         Assert.False(t_o.batch("ABCD590201", "ALL"));
-        Assert.Contains("\"abcd5902_none\" does not exist", t_o.z.err_s);
-        Assert.Matches("^START ABCD590202 Step 02\\|ERROR ABCD590202 .*abcd5902_none.* \\[ BEGIN\\] SELECT x FROM abcd5902_none$",
-            time_app.log("ABCD590202"));
-        Assert.Matches("^ERROR\\|ABCD590202\\|ABCD590201\\|Step 01\\|true\\|.*abcd5902_none", time_app.status("ABCD590201"));
+        string error_s = "\"Q'B\\M?\"";    // the value, as the database's error message quotes it
+        Assert.Contains(error_s, t_o.z.err_s);
+        Assert.Contains("|ABCD590201 Q'B\\M?|", time_app.log("ABCD590201"));
+        string log_s = time_app.log("ABCD590202");
+        Assert.StartsWith("START ABCD590202 Step 02|ERROR ABCD590202 ", log_s);
+        Assert.Contains(error_s, log_s);
+        Assert.EndsWith(" [ BEGIN] SELECT CAST(" + Q + " AS integer)", log_s);
+        Assert.StartsWith("ERROR|ABCD590202|ABCD590201|Step 01|true|", time_app.status("ABCD590201"));
+        Assert.Contains(error_s, time_app.status("ABCD590201"));
     }
 
     // Nothing in TIME mode reaches a screen: no "not found" text from the language file past the
