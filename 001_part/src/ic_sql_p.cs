@@ -342,7 +342,8 @@ public class ic_sql_p {
     /// _ALREADY.
     /// </summary>
     private void npgsql_error(Npgsql.NpgsqlException i_e) {
-        z.err_s = "(" + (i_e as Npgsql.PostgresException)?.Position.ToString() + ")" + i_e.Message;
+        Npgsql.PostgresException pg_e = i_e as Npgsql.PostgresException; // the server's own errors
+        z.err_s = "(" + pg_e?.Position.ToString() + ")" + i_e.Message;
         z.db_error_s = db_s + "0";
 
         int ii = 0;
@@ -352,11 +353,11 @@ public class ic_sql_p {
         else if(i_e.Message.StartsWith("ERROR ["))       ii = 7;
 
         int j;
-        string state_s = (i_e as Npgsql.PostgresException)?.SqlState;
+        string state_s = pg_e?.SqlState;
         // When present, the text from "ERROR: " onward replaces the full message, which drops any
         // prefix the provider adds.
         if( -1 != (j = i_e.Message.IndexOf("ERROR: "))) {
-            z.err_s = "(" + (i_e as Npgsql.PostgresException)?.Position.ToString() + ")" + i_e.Message.Substring(j);
+            z.err_s = "(" + pg_e?.Position.ToString() + ")" + i_e.Message.Substring(j);
         }
 
         if(-1 != i_e.Message.IndexOf(" already exists")
