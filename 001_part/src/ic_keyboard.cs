@@ -734,13 +734,14 @@ public class ic_keyboard
        unicode--;
       }
      }
+     form_old = z.form_length((char)key_a[unicode]);
      goto case Keys.Delete;
     }
     // Ctrl+Back deletes everything before the caret. For 'M' and 'N' it is blocked when the new
     // first character would be a digit or '_'.
     if (z.find_char(type(unicode), "MN"))
     {
-     if ('_' == (char)w_a[unicode] || Char.IsDigit((char)w_a[unicode]))
+     if (unicode < w_a.Count && ('_' == (char)w_a[unicode] || Char.IsDigit((char)w_a[unicode])))
      {
       break;
      }

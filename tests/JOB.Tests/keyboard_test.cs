@@ -23,17 +23,17 @@ public class keyboard_test
             app_o.type("20260315");
             app_o.key("Return");
             app_o.type("ab-1");
-            app_o.key("Return");
+            app_o.key("Back Return");    // Backspace at the end of the text
             app_o.type("Mixed.Case");
             app_o.key("Return");
             app_o.type("secret");
             app_o.key("Return");
-            Assert.Contains("|    -12.5|2026-03-15|AB-1|Mixed.Case|******||", app_o.text());
+            Assert.Contains("|    -12.5|2026-03-15|AB-|Mixed.Case|******||", app_o.text());
             app_o.key("Next Next");
             Assert.True(app_o.ui(() => app_o.z.listbox_o.Visible));
             Assert.Equal("M=Medium", app_o.ui(() => app_o.z.listbox_o.listbox_o.SelectedItem));
             app_o.key("Return");
-            Assert.Equal("-12.5|20260315|AB-1|Mixed.Case|SECRET|M", screen.wait<object>("-12.5|20260315|AB-1|Mixed.Case|SECRET|M",
+            Assert.Equal("-12.5|20260315|AB-|Mixed.Case|SECRET|M", screen.wait<object>("-12.5|20260315|AB-|Mixed.Case|SECRET|M",
                 () => db.scalar("SELECT amount||'|'||day||'|'||code||'|'||mail||'|'||pin||'|'||size FROM i_demo_real_mast_abcd.abcd01_kb")));
         }
     }
