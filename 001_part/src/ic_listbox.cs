@@ -100,7 +100,7 @@ public class ic_listbox : Form
      || Keys.Tab   ==i_keys_o
      || Keys.Down  ==i_keys_o) return set(i_keys_o);
    // Any other key clears the highlight, because the user is typing a value of their own.
-   listbox_o.SetSelected(0,false);
+   if(0<listbox_o.Items.Count) listbox_o.SetSelected(0,false);
    return set(Keys.None);
   }
   if("\0"!=(String)data_a[now_cnt]) 
