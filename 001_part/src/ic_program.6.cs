@@ -734,7 +734,14 @@ public partial class ic_program
         , string i_data_s
     )
     {
-        get_keep(i_name_s);
+        z.sql_o.sql_dbo_zzzz_real_test
+        (
+            "SELECT ZZZZ_KEEP,Z_CANCEL FROM " + z.sql_o.m_real_dbo_zzzz() + "_KEEP_TABLE" +
+            " WHERE ZZZZ_COMPUTER=" +
+            z.sql_char(z.computer_s) +
+            " AND ZZZZ_NAME=" +
+            z.sql_char(i_name_s)
+        );
         // An existing row gives two columns (value and cancel mark), so any other count means a
         // new row is inserted.
         if (2 != z.sql_o.sql_a.Count)
