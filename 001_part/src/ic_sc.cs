@@ -659,10 +659,14 @@ public class ic_sc: ScrollableControl {
   private bool sw_key_down_single_b=false;
   /// <summary>
   /// Serializes the synthetic key events raised by mouse and timer handlers. The System.Timers
-  /// events run on pool threads, so a second caller waits in 1-second steps until the first one
-  /// finishes.
+  /// events run on pool threads, so their calls are passed to the UI thread, and a second caller
+  /// waits in 1-second steps until the first one finishes.
   /// </summary>
   private void key_down_single(Keys i_keys_o, bool i_shift_b, bool i_control_b, bool i_alt_b){
+    if(InvokeRequired){
+      Invoke(new MethodInvoker(delegate{ key_down_single(i_keys_o, i_shift_b, i_control_b, i_alt_b); }));
+      return;
+    }
     while(sw_key_down_single_b){
       System.Threading.Thread.Sleep(1000);
     }
@@ -1206,7 +1210,7 @@ public class ic_sc: ScrollableControl {
         line_cnt=y_mouse_down-z.program_o.line_start+1;
 
         if(1<z.program_o.line_offset)
-          line_cnt=(line_cnt+z.program_o.line_offset)/
+          line_cnt=(line_cnt+z.program_o.line_offset-1)/
             ((1>z.program_o.line_offset)?1:z.program_o.line_offset);
         
         column_cnt=x_mouse_down/
@@ -1463,13 +1467,14 @@ public class ic_sc: ScrollableControl {
   public void fin(){
     if(sw_err_msg_b)
       return;
-      
+
+    bool abort_b=z.SW_ABORT==z.sw_err;
     if(z.SW_OFF!=z.sw_err)
       err();
 
     // Aborting closes the form except in job mode. sw_program -9, which is set by a failed
     // startup, always closes it.
-    if(z.SW_ABORT==z.sw_err && 'J'!=z.program_c ||
+    if(abort_b && 'J'!=z.program_c ||
       -9==z.sw_program)
       z.form_o.Close();
   }
