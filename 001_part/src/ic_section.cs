@@ -1418,8 +1418,8 @@ public class ic_section{
             if(-1!=opt1_s.IndexOf(' ') || ""==opt1_s) goto EXIT4;
             if(""==opt2_s){z.err_s="KEY IS SPACE"; goto ERROR10;}
             key_sx=new string[1];data_sx=new string[1];key_sx[0]="";data_sx[0]="";
-            if(""==opt3_s) {sw_data_b=false;if('3'==opt4_s[0]) {z.err_s="DATA IS SPACE [CHANGE]"; goto ERROR10;}}else sw_data_b=true;
-            if(('0'!=opt4_s[0] && '1'!=opt4_s[0] && '2'!=opt4_s[0] && '3'!=opt4_s[0]) || 3<opt4_s.Length){z.err_s="OPERATION{"+opt4_s+"} NG"; goto ERROR10;}
+            if(""==opt3_s) {sw_data_b=false;if(""!=opt4_s && '3'==opt4_s[0]) {z.err_s="DATA IS SPACE [CHANGE]"; goto ERROR10;}}else sw_data_b=true;
+            if(""==opt4_s || ('0'!=opt4_s[0] && '1'!=opt4_s[0] && '2'!=opt4_s[0] && '3'!=opt4_s[0]) || 3<opt4_s.Length){z.err_s="OPERATION{"+opt4_s+"} NG"; goto ERROR10;}
             for(int1=1;int1<opt4_s.Length;int1++) if('E'==opt4_s[int1] && '0'!=opt4_s[0]) sw_e_program_b=true;
                 else if('P'==opt4_s[int1] && z.equal(opt4_s[0],'1','3')) sw_p_program_b=true;
                 else if('N'==opt4_s[int1]) sw_n_program_b=true;
@@ -1634,12 +1634,15 @@ public class ic_section{
             if('+'==c3) w_decimal+=w_decimal2;
             else if('-'==c3) w_decimal-=w_decimal2;
             else if('*'==c3) w_decimal*=w_decimal2;
-            else if('/'==c3) w_decimal/=w_decimal2;
+            else if('/'==c3){
+                if(0==w_decimal2) goto ERROR2;
+                w_decimal/=w_decimal2;
+            }
             if(0==i_compute_cut) w_decimal=decimal.Round(w_decimal,int3);
             w2_s=w_decimal+"";
             if(1==i_compute_cut) if(-1!=(int1=w2_s.IndexOf('.'))){
                 if(0<int3) int1+=int3+1;
-                w2_s=w2_s.Substring(0,int1);
+                w2_s=w2_s.Substring(0,Math.Min(int1,w2_s.Length));
             }
         }
         if(0!=w_data_set(w2_s)) goto ERROR2;
