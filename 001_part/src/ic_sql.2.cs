@@ -207,7 +207,7 @@ public class ic_sql_o
                             test = (byte[])oracle_data_reader_o.GetValue(column);
                             foreach (Byte b in test)
                             {
-                                w_s +=  b.ToString();
+                                w_s +=  b.ToString("X2");
                             }
                         }
                     }
