@@ -165,13 +165,13 @@ public class ic_sql_i {
         }
 
         // COMMIT
-        if(sql_s.StartsWith("COMMIT ")) {
+        if(sql_s.StartsWith("COMMIT ") || "COMMIT" == sql_s.TrimEnd()) {
             if(0 != transaction(0)) goto L10;
             goto L11;
         }
 
         // ROLLBACK
-        if(sql_s.StartsWith("ROLLBACK ")) {
+        if(sql_s.StartsWith("ROLLBACK ") || "ROLLBACK" == sql_s.TrimEnd()) {
             if(0 != transaction(1)) goto L10;
             goto L11;
         }
@@ -320,6 +320,8 @@ public class ic_sql_i {
         }
 
       L10: e = 5;
+
+        if(null != db2_data_reader_o && !db2_data_reader_o.IsClosed) db2_data_reader_o.Close();
 
         if(0 == z.sw_cgi) z.err3_s = i_sql_s;
         else              z.err3_s = "";
