@@ -266,8 +266,8 @@ public class ic_sql_m {
                 }
                 catch(SqlException o) {
                     sql_error(o);
-                    // A read error leaves the reader open and falls through to the failure exit
-                    // with code 5.
+                    // A read error falls through to the failure exit with code 5, which closes
+                    // the reader.
                     break;
                 }
                 if(false == ex) {
@@ -345,6 +345,11 @@ public class ic_sql_m {
 
       // Failure paths jump here. Successful paths jump to L11 and skip setting the error code.
       L10: e = 5;
+
+        if(null != mssql_data_reader_o && !mssql_data_reader_o.IsClosed) {
+            try { mssql_data_reader_o.Close(); }
+            catch(SqlException) { }
+        }
 
         // The failed statement text is kept for display only when not running as CGI.
         if(0 == z.sw_cgi) z.err3_s = i_sql_s;
