@@ -1247,7 +1247,7 @@ public class ic_z {
   //========================================================================
   public string fix_form_length(string i_s,int i_i) {
     string wa=set_form_length(i_s,i_i);
-    return wa.PadRight(i_i-wa.Length);
+    return wa.PadRight(wa.Length+i_i-form_length(wa));
   }
   //========================================================================
   public string set_form_length(string i_s,int i_i) {
@@ -1712,7 +1712,7 @@ public class ic_z {
     int wa=0;
     for (int wd=0;wd<i_s.Length;wd++,wa++) {
       if (Char.IsSurrogate(i_s[wd])) wd++;
-      else while (true) if (UNION==kind_code(i_s[wd])) wd++;
+      else while (true) if (wd+1<i_s.Length && UNION==kind_code(i_s[wd+1])) wd++;
         else break;
     }
     return wa;
