@@ -448,9 +448,12 @@ public partial class ic_program{
   }
   //#######################################################
   public bool set_keep(string i_name_s,string i_data_s) {
-    get_keep(i_name_s);
+    z.sql_o.sql_dbo_zzzz_real_test("SELECT ZZZZ_KEEP,Z_CANCEL"+
+        " FROM "+z.sql_o.m_real_dbo_zzzz()+"_KEEP_TABLE WHERE"+
+        " ZZZZ_COMPUTER="+z.sql_char(z.computer_s)+
+        " AND ZZZZ_NAME="+z.sql_char(i_name_s));
     // Two values in sql_a mean a row was found; otherwise a new row is inserted. A cancelled row
-    // is not found by get_keep, so it takes the INSERT path.
+    // is found here too, so it takes the UPDATE path.
     if(2!=z.sql_o.sql_a.Count) {// record無し?
       if(0!=z.sql_o.sql_dbo_zzzz_real_test("INSERT INTO "+z.sql_o.m_real_dbo_zzzz()+
           "_KEEP_TABLE("+z.z_insert_name()+",ZZZZ_COMPUTER"+
@@ -492,7 +495,7 @@ public partial class ic_program{
     data_s=string.Empty;
     type_c=' ';
     // Only one operator is allowed: "A+B" works, "A+B+C" returns -1. The second operand may be 0;
-    // with '/' that divides by zero.
+    // with '/' that returns -1.
     if(-1!=(c=i_s.IndexOfAny(dot_c))) {// 複数演算
       repeat_a=i_s.Split(dot_c);
       if(repeat_a.Length!=2) {
@@ -518,6 +521,9 @@ public partial class ic_program{
       }
       else if('*'==i_s[c]) {
         i1=i1*i2;
+      }
+      else if(0==i2) {
+        return -1;
       }
       else {
         i1=i1/i2;
