@@ -80,7 +80,8 @@ public class ic_listbox : Form {
             return set (i_keys_o);
         }
         else {
-            listbox_o.SetSelected (0, false);
+            if (0 < listbox_o.Items.Count)
+                listbox_o.SetSelected (0, false);
             return set (Keys.None);
         }
         // A "\0" entry is the placeholder added when a SELECT returned no rows; it is never
