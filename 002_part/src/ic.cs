@@ -206,6 +206,10 @@ public class ic_paint_list
     {
         // A fresh Graphics is taken from sc_o on each full repaint and stored in graphics_o for
         // the single-field paint path.
+        if (i_z.graphics_o != null)
+        {
+            i_z.graphics_o.Dispose();
+        }
         i_z.graphics_o = i_z.sc_o.CreateGraphics();
 
         on_paint(i_z,
