@@ -761,10 +761,12 @@ public partial class ic_keyboard
                     ){
                         unicode--;
                     }
+                    form_old = z.form_length((char)key_a[unicode]);
                     goto L3; // delete
                 }
                 if( // ex. minus
                     z.find_char(type(unicode),"MN") // ex. number
+                    && unicode < w_a.Count
                     && ('_' == (char)w_a[unicode] // ex. define
                         || Char.IsDigit((char)w_a[unicode])
                     )
