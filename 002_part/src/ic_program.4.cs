@@ -362,7 +362,7 @@ public partial class ic_program
 				aa = z.db_o.check1_type_s;
 				goto sharp4;
 			case "_CHECK2_TYPE1":
-				aa = z.check2_type1_char_s + "," + z.check2_type1_nchar_s + "," + z.check2_type1_decimal_s + "," + z.check2_type1_float_s + "," + z.check2_type1_float_s + "," + z.check2_type1_datetime_s + "," + z.check2_type1_float_s;
+				aa = z.check2_type1_char_s + "," + z.check2_type1_nchar_s + "," + z.check2_type1_decimal_s + "," + z.check2_type1_float_s + "," + z.check2_type1_float_s + "," + z.check2_type1_datetime_s + "," + z.check2_type1_int_s;
 				goto sharp4;
 			case "_CHECK2_TYPE1_CHAR":
 				aa = z.check2_type1_char_s;
