@@ -209,7 +209,7 @@ public class ic_section
       // names before it keep their new values.
       for (int i = 0; i < data_sx.Length; i++)
       {
-        if (!set_name(ref w_data_o, ref w_kind_s, data_sx[i])){
+        if (!set_name(ref w_data_o, ref w_kind_s, data_sx[i].Trim())){
           return z.ERROR;
         }
         if (w_data_set(z.db_record_cnt != 0 ? (string)z.sql_o.sql_a[i] : "") != z.NORMAL)
@@ -3268,7 +3268,7 @@ public class ic_section
               w_name_s = name_s.Trim();
               if (System.String.Empty == w_name_s)
               {
-                type_a.Add(" ");
+                type_a.Add(null);
               }
               else
               {
@@ -3334,6 +3334,10 @@ public class ic_section
                 // Types " " and "E" take the CSV text as a quoted literal, and an empty field
                 // becomes ' ' for " " and NULL for "E". Other types need a numeric literal, and an
                 // empty field becomes 0.
+                if (null == type_a[i])
+                {//skipped column
+                  continue;
+                }
                 if (z.equal((string)type_a[i], " ", "E"))
                 {
                   values_s += sep_s + (csv_a.Count > i && System.String.Empty != (string)csv_a[i] ? z.sql_char((string)csv_a[i]) : "E" != (string)type_a[i] ? "' '" : "NULL");
@@ -4003,6 +4007,11 @@ public class ic_section
           }
           else if (xc == '/')
           {
+            if (d2 == 0)
+            {
+              z.err_s = "DIVIDE BY ZERO";
+              return z.ERROR_COMPUTE;
+            }
             d1 /= d2;
           }
           if (i_compute_cut == z.COMPUTE_DECIMAL)
@@ -4019,7 +4028,7 @@ public class ic_section
               {
                 // The cut keeps keta digits after the point. With keta 0 the point and all
                 // decimals are removed.
-                i += keta + 1;
+                i = Math.Min(i + keta + 1, w_data_s.Length);
               }
               w_data_s = w_data_s.Substring(0, i);
             }
