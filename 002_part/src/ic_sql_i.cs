@@ -104,9 +104,8 @@ public class ic_sql_i {
 					break;
 				}
 			}
-			// Unlike ic_sql_m, this does not check sw first. BeginTransaction is called whenever
-			// TRAN follows.
-			if (tmp_s.Substring(i).StartsWith("TRAN")) {
+			// BeginTransaction is called when TRAN follows and no transaction is already active.
+			if (tmp_s.Substring(i).StartsWith("TRAN") && TRANSACTION != sw) {
 				db2_transaction_o = db2_connection_o.BeginTransaction();
 				db2_command_o.Transaction	= db2_transaction_o;
 				sw = TRANSACTION;
