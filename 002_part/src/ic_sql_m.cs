@@ -223,6 +223,9 @@ public class ic_sql_m {
 
 	JUMP:
 		status_i = 5;
+		if (null != mssql_data_reader_o && false == mssql_data_reader_o.IsClosed) {
+			mssql_data_reader_o.Close();
+		}
 		// The failing SQL text is kept for display only when sw_cgi is 0.
 		if (z.sw_cgi == 0) {
 			z.err3_s = i_sql_s;
