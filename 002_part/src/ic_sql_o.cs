@@ -126,7 +126,15 @@ public class ic_sql_o
             }
             if ( sql_s.Substring( i ).StartsWith( "TRAN" ) )
             {
-                OracleTransaction_o = OracleConnection_o.BeginTransaction();
+                try
+                {
+                    OracleTransaction_o = OracleConnection_o.BeginTransaction();
+                }
+                catch( Exception e )
+                {
+                    z.err_s = e.Message;
+                    goto error;
+                }
                 OracleCommand_o.Transaction = OracleTransaction_o;
                 sw = TRANSACTION;
                 goto quit;
