@@ -215,6 +215,9 @@ public class ic_sql_p {
 
 	JUMP:
 		status_i = 5;
+		if (null != npgsql_data_reader_o && false == npgsql_data_reader_o.IsClosed) {
+			npgsql_data_reader_o.Close();
+		}
 		if (z.sw_cgi == 0) {
 			z.err3_s = i_sql_s;
 		}
