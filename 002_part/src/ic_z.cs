@@ -1471,11 +1471,14 @@ public class ic_z
         int width = 0;
         for (ix = 0; ix < i_msg_s.Length; ix++)
         {
-            if (49998 < width + form_length(ref ix, i_msg_s[ix]))
+            int start = ix;
+            int len = form_length(ref ix, i_msg_s[ix]);
+            if (49998 < width + len)
             {
+                ix = start;
                 break;
             }
-            width += form_length(ref ix, i_msg_s[ix]);
+            width += len;
         }
         sql_o.sql_dbo_zzzz("INSERT INTO " + sql_o.m_real_dbo_zzzz() + "_I_ERROR_TABLE(" + z_insert_name() + ",ZZZZ_JOB,ZZZZ_COMPUTER,ZZZZ_ERROR) VALUES(" + z_insert_value() + "," + sql_char(job_s) + "," + sql_char(computer_s) + "," + sql_char(i_msg_s.Substring(0, ix)) + ")");
         return rc;
@@ -1702,7 +1705,7 @@ public class ic_z
     public string fix_form_length(string i_s, int i_i)
     {
         string fit_s = set_form_length(i_s, i_i);
-        return fit_s.PadRight(i_i - fit_s.Length);
+        return fit_s.PadRight(fit_s.Length + i_i - form_length(fit_s));
     }
 
     public string set_form_length(string i_s, int i_i)
