@@ -1001,11 +1001,11 @@ public class ic_section
 				if (1 != z.sw_setup) goto L2;
 				if (!z.program_o.read1_o.open(z.server_file_path() + z.DIR_S + "BIN" + z.DIR_S + z.server_name_s + "_" + z.system_s + ".CFG", "")) goto L2;
 				z.program_o.read1_o.close();
-				if (!z.program_o.write1_o.open(z.server_file_path() + z.DIR_S + "BIN" + z.DIR_S + z.server_name_s + "_" + z.system_s + ".I", "", "")) goto L2;
 				if ("OK" == ic_password.pwd64(opt1_s, z)){
+					if (!z.program_o.write1_o.open(z.server_file_path() + z.DIR_S + "BIN" + z.DIR_S + z.server_name_s + "_" + z.system_s + ".I", "", "")) goto L2;
 					z.program_o.write1_o.write(z.lang_s + "\t" + z.server_name_s + "\t" + z.system_s + "\t" + z.db_soft_s + "\t" + z.setup_s + "\t" + z.instance_s + "\t" + z.system_name_s + "\t" + z.password_real_s + "\t" + z.password_test_s + "\t" + z.password_link_s + "\t" + ic_password.pwd32set(opt1_s, z));
+					z.program_o.write1_o.close();
 				}
-				z.program_o.write1_o.close();
 				goto L2;
 			case "WRITE1":
 				z.program_o.sw_text_b = false;
@@ -1426,12 +1426,12 @@ public class ic_section
 				data_sx=new string[1]{""};
 				if ("" == opt3_s){
 					sw_data_b = false;
-					if (opt4_s[0] == '3'){
+					if ("" != opt4_s && opt4_s[0] == '3'){
 						z.err_s="DATA IS SPACE [CHANGE]";
 						goto L69;
 					}
 				}else sw_data_b = true;
-				if ((opt4_s[0] != '0' && opt4_s[0] != '1' && opt4_s[0] != '2' && opt4_s[0] != '3') || 3<opt4_s.Length){
+				if ("" == opt4_s || (opt4_s[0] != '0' && opt4_s[0] != '1' && opt4_s[0] != '2' && opt4_s[0] != '3') || 3<opt4_s.Length){
 					z.err_s="OPERATION{"+opt4_s+"} NG";
 					goto L69;
 				}
@@ -1665,13 +1665,13 @@ public class ic_section
 			xf_ss = "" + xf_xxx;
 		}else{
 			if (!z.to_decimal(ref xf_xx, xt_s, '-', 1)) goto L5;
-			if ('+' == xf_c) xf_x += xf_xx; else if ('-' == xf_c) xf_x -= xf_xx; else if ('*' == xf_c) xf_x *= xf_xx; else if ('/' == xf_c) xf_x /= xf_xx;
+			if ('+' == xf_c) xf_x += xf_xx; else if ('-' == xf_c) xf_x -= xf_xx; else if ('*' == xf_c) xf_x *= xf_xx; else if ('/' == xf_c){ if (0 == xf_xx) goto L5; xf_x /= xf_xx; }
 			if (0 == i_compute_cut) xf_x = Decimal.Round(xf_x, xf_x2);
 			xf_ss = "" + xf_x;
 			if (1 == i_compute_cut)
 				if (-1 != (xf_ix = xf_ss.IndexOf('.'))){
 					if (0 < xf_x2)xf_ix += xf_x2 + 1;
-					xf_ss = xf_ss.Substring(0, xf_ix);
+					xf_ss = xf_ss.Substring(0, Math.Min(xf_ix, xf_ss.Length));
 				}
 		}
 		if (0 != w_data_set(xf_ss)) goto L5;
