@@ -155,7 +155,7 @@ class time {
     " ZZZZ_MENU2='"+menu2_s.Replace("'", "''")+"' AND "+
     " ZZZZ_MENU3"+((true == sw_menu3_b) ? step_s+"='"+menu3_s.Replace("'", "''")+"' " : ">'00'")+
     (("TRACE" == opt_s) ? "" : " AND ZZZZ_TEST IN(' '"+(("TEST" == z.test_s) ? ",'TEST')" : ")"))+
-    " AND Z_CANCEL IS NULL";
+    " AND Z_CANCEL IS NULL ORDER BY ZZZZ_MENU3";
    if (0 == z.sql_o.sql_dbo_zzzz(menu_a, work_s)) {
     if (0 == z.db_record_cnt) z.err_s = "JOB NOT FOUND("+z.job_s+")";
     else {
