@@ -69,10 +69,10 @@ static void Main ( string[] i_arg_sx )
 			rc = 9; goto L2;		// ERR-STOP
 		}
 		string    v = System.Environment.GetEnvironmentVariable("PATH_INFO");
-		// Only a PATH_INFO that differs from the empty string is treated as a web call;
+		// Only a PATH_INFO that is set and differs from the empty string is treated as a web call;
 		// ic_cgi.begin then sets z.sw_cgi, which decides below whether the job comes from the
 		// arguments or from the request.
-		if (( String.Empty != v )) {		// CGI
+		if (( ! String.IsNullOrEmpty( v ) )) {		// CGI
 			cgi_o = new ic_cgi(z);
 			if (( ! cgi_o.begin( v, i_arg_sx ) )) {
 				goto L1;					// ERR-END
@@ -168,6 +168,7 @@ static void Main ( string[] i_arg_sx )
 		menu3_s = z.job_s.Substring(8,2);
 		sw_menu3_b  = true;
 		opt_s = ("TEST" == z.test_s ? "TRACE" : "ONE");
+		jobg_s = z.job_s;
 	}
 	if (( ! z.program_o.read_etc() )) {
 		rc = 9; goto L2;								// ERR-STOP
