@@ -874,7 +874,7 @@ public int server_halt_exe(string i_color_s, string i_file_s) {
 //--------------------------------------------------
 public string fix_form_length(string i_s, int i_i) {
   string wk_s = set_form_length(i_s, i_i);
-  return wk_s.PadRight(i_i - wk_s.Length);
+  return wk_s.PadRight(wk_s.Length + i_i - form_length(wk_s));
 }
 //------------------------3---------------------------
 // set_form_length(
