@@ -124,17 +124,20 @@ public class ic_sql_o
             for (; i_sql_s.Length > i; i++) if (' ' != i_sql_s[i]) break;
             if (w_s.Substring(i).StartsWith("TRAN"))
             {  //begin tran
-                oracle_transaction_o = oracle_connection_o.BeginTransaction();
-                oracle_command_o.Transaction = oracle_transaction_o;
+                if (TRANSACTION != sw)
+                {
+                    oracle_transaction_o = oracle_connection_o.BeginTransaction();
+                    oracle_command_o.Transaction = oracle_transaction_o;
+                }
                 sw = TRANSACTION;
                 return true;
             }
         }
-        if (w_s.StartsWith("COMMIT "))
+        if (w_s.StartsWith("COMMIT ") || "COMMIT" == w_s.TrimEnd())
         { //commit
             return 0 == transaction(0);
         }
-        if (w_s.StartsWith("ROLLBACK "))
+        if (w_s.StartsWith("ROLLBACK ") || "ROLLBACK" == w_s.TrimEnd())
         { //rollback
             return 0 == transaction(1);
         }

@@ -151,12 +151,13 @@ public class ic_sql_i {
         // BEGIN TRANSACTIONをチェック
         string sql_s = i_sql_s.ToUpper(); // 大文字に変換
         // Unlike the SQL Server runner, any statement starting with "BEGIN " ends here without
-        // being run. "BEGIN TRAN…" opens a transaction, and anything else is silently skipped.
+        // being run. "BEGIN TRAN…" opens a transaction unless one is open, and anything else is
+        // silently skipped.
         if(sql_s.StartsWith("BEGIN ")) {
             for(i = 6; i_sql_s.Length > i; i++) {
                 if(' ' != i_sql_s[i]) break;
             }
-            if(sql_s.Substring(i).StartsWith("TRAN")) {
+            if(sql_s.Substring(i).StartsWith("TRAN") && TRANSACTION != sw) {
                 db2_transaction_o = db2_connection_o.BeginTransaction();
                 db2_command_o.Transaction = db2_transaction_o;
                 sw = TRANSACTION;
@@ -287,14 +288,14 @@ public class ic_sql_i {
                     else {
                         s = db2_data_reader_o.GetValue(column).ToString()
                             .TrimEnd();
-                        // Binary values become their bytes' decimal digits joined together, for
-                        // example bytes 1 and 23 give "123".
+                        // Binary values become their bytes' hex digits joined together, for
+                        // example bytes 1 and 23 give "0117".
                         if("System.Byte[]" == s) {
                             s = "";
                             byte[] backup = (byte[])
                             db2_data_reader_o.GetValue(column);
                             foreach(byte b in backup) {
-                                s += b.ToString();
+                                s += b.ToString("X2");
                             }
                         }
                     }

@@ -179,13 +179,13 @@ public class ic_sql_m {
         }
 
         // COMMIT
-        if(sql_s.StartsWith("COMMIT ")) {
+        if(sql_s.StartsWith("COMMIT ") || "COMMIT" == sql_s.TrimEnd()) {
             if(0 != transaction(0)) goto L10;
             goto L11;
         }
 
         // ROLLBACK
-        if(sql_s.StartsWith("ROLLBACK ")) {
+        if(sql_s.StartsWith("ROLLBACK ") || "ROLLBACK" == sql_s.TrimEnd()) {
             if(0 != transaction(1)) goto L10;
             goto L11;
         }
@@ -308,14 +308,13 @@ public class ic_sql_m {
                         s = mssql_data_reader_o.GetValue(column).ToString()
                             .TrimEnd();
                         // A byte array's ToString gives only its type name. Each byte is therefore
-                        // written as decimal digits with no separator, so bytes 1 and 23 give
-                        // "123".
+                        // written as two hex digits, so bytes 1 and 23 give "0117".
                         if("System.Byte[]" == s) {
                             s = "";
                             byte[] backup = (byte[])
                             mssql_data_reader_o.GetValue(column);
                             foreach(byte b in backup) {
-                                s += b.ToString();
+                                s += b.ToString("X2");
                             }
                         }
                     }

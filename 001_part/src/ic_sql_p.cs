@@ -169,7 +169,7 @@ public class ic_sql_p {
         }
 
         // COMMIT
-        if(sql_s.StartsWith("COMMIT ")) {
+        if(sql_s.StartsWith("COMMIT ") || "COMMIT" == sql_s.TrimEnd()) {
             // The result of transaction is ignored here, so a failed COMMIT or ROLLBACK still
             // returns 0, unlike in the other runners.
             transaction(0);
@@ -177,7 +177,7 @@ public class ic_sql_p {
         }
 
         // ROLLBACK
-        if(sql_s.StartsWith("ROLLBACK ")) {
+        if(sql_s.StartsWith("ROLLBACK ") || "ROLLBACK" == sql_s.TrimEnd()) {
             transaction(1);
             goto L11;
         }
@@ -298,7 +298,7 @@ public class ic_sql_p {
                             byte[] backup = (byte[])
                             npgsql_data_reader_o.GetValue(column);
                             foreach(byte b in backup) {
-                                s += b.ToString();
+                                s += b.ToString("X2");
                             }
                         }
                     }
@@ -325,6 +325,8 @@ public class ic_sql_p {
         }
 
       L10: e = 5;
+
+        if(null != npgsql_data_reader_o && !npgsql_data_reader_o.IsClosed) npgsql_data_reader_o.Close();
 
         if(0 == z.sw_cgi) z.err3_s = i_sql_s;
         else              z.err3_s = "";

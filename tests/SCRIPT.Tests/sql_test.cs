@@ -30,5 +30,13 @@ public class sql_test
         Assert.Equal(1, script.run(j, "DBO_SQL{DELETE FROM ?_M?01_SCRIPT_SQL};"));
         Assert.Equal("(DBO_SQL{)_MENU_SECURYTY != 'A'", j.err_s);
         Assert.Equal(3L, db.scalar("SELECT count(*) FROM i_demo_real_mast_abcd.abcd01_script_sql"));
+
+        // A row that fails while the rows are read leaves the connection usable; a plain COMMIT
+        // ends the transaction, so the next one is opened and rolled back.
+        Assert.Equal(1, script.run(z, "LOGIN_SQL{SELECT 1/(qty-7) FROM script_sql_t ORDER BY qty};"));
+        Assert.Contains("division by zero", z.err_s);
+        Assert.True(0 == script.run(z, "LOGIN_SQL{BEGIN TRANSACTION};LOGIN_SQL{DELETE FROM script_sql_t WHERE code='R'};LOGIN_SQL{COMMIT};\n"
+            + "LOGIN_SQL{BEGIN TRANSACTION};LOGIN_SQL{DELETE FROM script_sql_t};LOGIN_SQL{ROLLBACK TRANSACTION};"), z.err_s + " " + z.err3_s);
+        Assert.Equal(2L, db.scalar("SELECT count(*) FROM script_sql_t"));
     }
 }
