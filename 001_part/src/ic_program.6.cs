@@ -793,7 +793,7 @@ public partial class ic_program
     }
     /// <summary>
     /// Evaluates a name, or two names joined by + - * /, as an integer, with -1 meaning failure.
-    /// The right operand may be zero; with '/' that throws. Results below zero become 0, so for
+    /// A right operand of zero with '/' gives -1 too. Results below zero become 0, so for
     /// example 3-5 gives 0.
     /// </summary>
     private int repeat(string i_s)
@@ -817,6 +817,7 @@ public partial class ic_program
             if ('+' == i_s[dummy]) i = i + j;
             else if ('-' == i_s[dummy]) i = i - j;
             else if ('*' == i_s[dummy]) i = i * j;
+            else if (0 == j) return -1;
             else i = i / j;
             if (0 > i) i = 0;
         }
