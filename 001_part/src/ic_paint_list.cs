@@ -15,7 +15,8 @@ public class ic_paint_list
 	/// Repaints the whole list onto a new Graphics for sc_o.
 	/// </summary>
 	public void on_paint(ic_z i_z)
-	{  i_z.graphics_o = i_z.sc_o.CreateGraphics();
+	{  if (null != i_z.graphics_o) i_z.graphics_o.Dispose();
+	   i_z.graphics_o = i_z.sc_o.CreateGraphics();
 	   on_paint(i_z
                ,i_z.graphics_o
                ,0
