@@ -415,7 +415,7 @@ L6:;
 			goto L16;
 		case "_CHECK2_TYPE1":
 			value_s = z.check2_type1_char_s + "," + z.check2_type1_nchar_s + "," + z.check2_type1_decimal_s + "," + z.check2_type1_float_s + "," + z.check2_type1_float_s +  "," + z.check2_type1_datetime_s
-						+ "," + z.check2_type1_float_s;
+						+ "," + z.check2_type1_int_s;
 			goto L16;
 		case "_CHECK2_TYPE1_CHAR":
 			value_s = z.check2_type1_char_s;
