@@ -76,7 +76,7 @@ public class ic_section{
         if('0'==opt4_s[0]){
             if(""==data_sx[0] && 1==data_sx.Length) return 0;
             for(t1=0;t1<data_sx.Length;t1++){
-                if(set_name(ref w_data_o,ref w_kind_s,data_sx[t1])==false) return 9;
+                if(set_name(ref w_data_o,ref w_kind_s,data_sx[t1].Trim())==false) return 9;
                 if(0!=w_data_set(z.db_record_cnt==0?"":(string)z.sql_o.sql_a[t1])) return 9;
             }
         }else{
@@ -1372,7 +1372,7 @@ public class ic_section{
             if(0!=(int8=z.sql_o.get_table(opt1_s,0,usr_s))) goto EXIT6;
             int5=0;
             foreach(string name1_s in strar1){
-                str7=name1_s.Trim();if(""==str7) type_a.Add(" ");else{ for(int1=0;;int1+=2){
+                str7=name1_s.Trim();if(""==str7) type_a.Add(null);else{ for(int1=0;;int1+=2){
                     if(z.sql_o.table_a.Count<=int1) {z.err_s=cmd_s+"{} TABLE DATA NAME ["+str7+"] NOT FOUND";goto ERROR10;}else if(str7==(string)z.sql_o.table_a[int1])
                         {type_a.Add(z.type((string)z.sql_o.table_a[int1+1]));str1=str1+(""==str1?"":",")+str7;int5=1;break;}}}
             }
@@ -1391,6 +1391,7 @@ public class ic_section{
             while(0==(int8=read_o.read())){
                 z.csv_in(w_data_a,read_o.data_s,opt3_s);str5="";str2="";
                 for(int1=0;type_a.Count>int1;int1++){
+                    if(null==type_a[int1]) continue;
                     if(true==z.equal((string)type_a[int1]," ","E"))
                         str5=str5+str2+(w_data_a.Count>int1 && ""!=(string)w_data_a[int1]?z.sql_char((string)w_data_a[int1]):("E"==(string)type_a[int1]?"NULL":"' '"));
                     else if(w_data_a.Count>int1 && ""!=(string)w_data_a[int1]){

@@ -28,9 +28,12 @@ public class export_test
             + "INSERT_FILE{?_M?01_SCRIPT_X}{CODE,NAME,PRICE}{/home/I/TMP/SCRIPT_X.TXT}{UTF-8};"), j.err_s + " " + j.err3_s);
         Assert.Equal("A ap,ple 1.50 ABCD010101|B be\"an 2.00 ABCD010101|C cherry 0.25 ABCD010101", db.scalar("SELECT string_agg(code||' '||name||' '||price||' '||z_last_job,'|' ORDER BY code) FROM " + T));
 
+        File.WriteAllText("/home/I/TMP/SCRIPT_SKIP.CSV", "E,egg,skipped,3\n");    // an empty name skips a column
+        Assert.True(0 == script.run(j, "INSERT_FILE{?_M?01_SCRIPT_X}{CODE,NAME,,PRICE}{/home/I/TMP/SCRIPT_SKIP.CSV}{};"), j.err_s + " " + j.err3_s);
+        Assert.Equal("egg 3.00", db.scalar("SELECT name||' '||price FROM " + T + " WHERE code='E'"));
         File.WriteAllText("/home/I/TMP/SCRIPT_BAD.CSV", "D,dear,cheap\n");
         Assert.Equal(1, script.run(j, "INSERT_FILE{?_M?01_SCRIPT_X}{CODE,NAME,PRICE}{/home/I/TMP/SCRIPT_BAD.CSV}{};"));
         Assert.Equal("INSERT_FILE{.}{.}{/home/I/TMP/SCRIPT_BAD.CSV} [cheap] NOT NUMERIC", j.err_s);
-        Assert.Equal(3L, db.scalar("SELECT count(*) FROM " + T));
+        Assert.Equal(4L, db.scalar("SELECT count(*) FROM " + T));
     }
 }
