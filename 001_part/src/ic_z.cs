@@ -1086,9 +1086,11 @@ public class ic_z {
     if ("REAL"!=test_s) return SW_OFF;
     int wa;
     int wd=0;
-    for (wa=0;i_msg_s.Length>wa;
-        wd+=form_length(ref wa,i_msg_s[wa]),wa++)
-        if (49998<wd+form_length(ref wa,i_msg_s[wa])) break;
+    for (wa=0;i_msg_s.Length>wa;wa++) {
+      int wi=wa;int wj=form_length(ref wa,i_msg_s[wa]);
+      if (49998<wd+wj) {wa=wi;break;}
+      wd+=wj;
+    }
     sql_o.sql_dbo_zzzz("INSERT INTO "
         +sql_o.m_real_dbo_zzzz()+"_I_ERROR_TABLE("
         +z_insert_name()+",ZZZZ_JOB,ZZZZ_COMPUTER,ZZZZ_ERROR) "
