@@ -122,6 +122,7 @@ class time {
    menu3_s = z.job_s.Substring( 8, 2);
    sw_menu3_b = true;
    opt_s = ("TEST" == z.test_s) ? "TRACE" : "ONE";
+   jobg_s = z.job_s;
   }
 //****** program ************************************************************
   if (false == z.program_o.read_etc()) {

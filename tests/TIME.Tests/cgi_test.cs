@@ -25,7 +25,7 @@ public class cgi_test
         Assert.StartsWith("Content-Type: text/html;\n\n<!DOCTYPE HTML", page_s);
         Assert.Contains(".purple,.PURPLE{", page_s);
         Assert.EndsWith("--></style>\n<title>A&B <c></title>\n</head><body>\n<p>A&B <c></p>\n</body></html>\n", page_s);
-        Assert.Equal("START ABCD805901 Step 01|ABCD805901 A&B <c>|STOP ABCD805901 Step 01", time_app.log("ABCD8059"));
+        Assert.Equal("START ABCD805901 Step 01|ABCD805901 A&B <c>|STOP ABCD805901 Step 01|END ABCD805901 ONE", time_app.log("ABCD8059"));
     }
 
     // A GET without QUERY_STRING is a request with no fields.

@@ -61,7 +61,7 @@ public class time_app
         z.program_c = 'T';
         z.path_s = z.server_tmp_path();
         if (0 != z.change_dir(z.path_s)) return end(false);
-        string jobg_s = (0 == z.sw_cgi) ? z.job_s : "";
+        string jobg_s = z.job_s;
         if (!z.program_o.read_etc()) return error();
         if ("TRACE" == opt_s || "TEST" == z.test_s) { z.sw_trace_s = "1"; z.trace(0, "TIME_TRACE(" + z.job_s + ")"); }
         ArrayList menu_a = new ArrayList();
@@ -69,7 +69,7 @@ public class time_app
         string work_s = "SELECT ZZZZ_MENU3,ZZZZ_MENU FROM " + z.sql_o.m_real_dbo_zzzz() + "_I_MENU_TABLE " +
             "WHERE ZZZZ_LANG='" + z.lang_system_s + "' AND ZZZZ_MENU0='" + m_s.Substring(0, 4) + "' AND ZZZZ_MENU1='" + m_s.Substring(4, 2) +
             "' AND ZZZZ_MENU2='" + m_s.Substring(6, 2) + "' AND ZZZZ_MENU3" + (("ALL" == opt_s) ? ">" : "") + "='" + m_s.Substring(8, 2) + "' " +
-            (("TRACE" == opt_s) ? "" : " AND ZZZZ_TEST IN(' '" + (("TEST" == z.test_s) ? ",'TEST')" : ")")) + " AND Z_CANCEL IS NULL";
+            (("TRACE" == opt_s) ? "" : " AND ZZZZ_TEST IN(' '" + (("TEST" == z.test_s) ? ",'TEST')" : ")")) + " AND Z_CANCEL IS NULL ORDER BY ZZZZ_MENU3";
         if (0 != z.sql_o.sql_dbo_zzzz(menu_a, work_s)) return error();
         if (0 == z.db_record_cnt) { z.err_s = "JOB NOT FOUND(" + z.job_s + ")"; return error(); }
         z.program_list_o.add_last();
