@@ -21,16 +21,16 @@ public class flow_test
             + "SET{W0N=0,WQ='it''s',#SCRIPT='common',%SCRIPT='+'};\n"
             + "L1:COMPUTE{W0N+=1};IF{W0N<3}BACK{L1};\n"
             + "IF{W0N=3}JUMP{L2};ERROR{no jump};\n"
-            + "L2:NOP{};COMPUTE{W2R=2/3};COMPUTE_CUT{W2C=2/3};SPLIT_CHAR{WS}{a,b c}{,};SPLIT_FORM{WX}{abcdefg}{3};\n"
+            + "L2:NOP{};COMPUTE{W2R=2/3};COMPUTE_CUT{W2C=2/3};COMPUTE_CUT{W2H=3/2};SPLIT_CHAR{WS}{a,b c}{,};SPLIT_FORM{WX}{abcdefg}{3};\n"
             + "LINK_SET{WL}{SELECT name FROM}{script_flow_i}{I}{WHERE I.code='A'};\n"
-            + "LOGIN_SQL{INSERT INTO script_flow_t(v) VALUES('?WQ? ?W0N? ?W2R? ?W2C? ?WS2? ?WX3? ?_SPLIT_COUNT? ?#SCRIPT? ?_SYSTEM?')};\n"
+            + "LOGIN_SQL{INSERT INTO script_flow_t(v) VALUES('?WQ? ?W0N? ?W2R? ?W2C? ?W2H? ?WS2? ?WX3? ?_SPLIT_COUNT? ?#SCRIPT? ?_SYSTEM?')};\n"
             + "LOGIN_SQL{INSERT INTO script_flow_t(v) ?WL?};\n"
             + "LOGIN_REPLACE_PART{script_flow_o}{script_flow_i}{code}{name}{}{};\n"
             + STATE
             + "LOGIN_REPLACE_ALL{script_flow_o}{script_flow_i}{code}{name}{}{};\n"
             + STATE
             + "EXIT{};LOGIN_SQL{INSERT INTO script_flow_t(v) VALUES('after EXIT')};"), z.err_s + " " + z.err3_s);
-        Assert.Equal("it's 3 0.67 0.66 b c g 3 common DEMO|new a|Anew a+ Bb+ Cc- Dd+|Anew a+ Bb- Cc- Dd+",
+        Assert.Equal("it's 3 0.67 0.66 1.5 b c g 3 common DEMO|new a|Anew a+ Bb+ Cc- Dd+|Anew a+ Bb- Cc- Dd+",
             db.scalar("SELECT string_agg(v,'|' ORDER BY n) FROM script_flow_t"));
         ic_data sw_o = null;
         Assert.True(z.get_name(ref sw_o, z.sw_a, "SCRIPT") && "+" == sw_o.data_s);    // the switch %SCRIPT+ lines test
@@ -38,10 +38,14 @@ public class flow_test
         ic_z j = script.z('J');
         Assert.True(0 == script.run(j, "SET{!SCRIPT_KEEP=@ZZZZ_VERSION1+'/'+_JOB};SET{!SCRIPT_KEEP2=!SCRIPT_KEEP};"), j.err_s);
         Assert.Equal("6/ABCD010101,6/ABCD010101", db.scalar("SELECT string_agg(zzzz_keep,',') FROM " + KEEP + " WHERE zzzz_name LIKE 'SCRIPT_KEEP%'"));
+        db.scalar("UPDATE " + KEEP + " SET z_cancel=now() WHERE zzzz_name='SCRIPT_KEEP'");    // a cancelled value is set anew
+        Assert.True(0 == script.run(j, "SET{!SCRIPT_KEEP='again'};"), j.err_s);
+        Assert.Equal("again", db.scalar("SELECT zzzz_keep FROM " + KEEP + " WHERE zzzz_name='SCRIPT_KEEP' AND z_cancel IS NULL"));
 
         Assert.Equal(1, script.run(z, "SET{W0A=1};COMPUTE{W0A=W0A+'x'};LOGIN_SQL{INSERT INTO script_flow_t(v) VALUES('after COMPUTE')};"));
         Assert.Equal("(x) Not Decimal", z.err_s);
         Assert.StartsWith("COMPUTE{W0A=W0A+'x'};", z.err3_s);
+        Assert.Equal(1, script.run(z, "SET{W0A=0};COMPUTE{W0A=1/W0A};"));
         Assert.Equal(4L, db.scalar("SELECT count(*) FROM script_flow_t"));
     }
 }
