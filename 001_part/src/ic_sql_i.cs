@@ -292,9 +292,9 @@ public class ic_sql_i {
                         // example bytes 1 and 23 give "0117".
                         if("System.Byte[]" == s) {
                             s = "";
-                            byte[] backup = (byte[])
+                            byte[] bytes = (byte[])
                             db2_data_reader_o.GetValue(column);
-                            foreach(byte b in backup) {
+                            foreach(byte b in bytes) {
                                 s += b.ToString("X2");
                             }
                         }

@@ -206,9 +206,8 @@ public class ic_sql_o
                         if (w_s == "System.Byte[]")
                         {
                             w_s = "";
-                            byte[] test;
-                            test = (byte[])oracle_data_reader_o.GetValue(column);
-                            foreach (Byte b in test)
+                            byte[] bytes = (byte[])oracle_data_reader_o.GetValue(column);
+                            foreach (Byte b in bytes)
                             {
                                 w_s +=  b.ToString("X2");
                             }

@@ -295,9 +295,9 @@ public class ic_sql_p {
                             .TrimEnd();
                         if("System.Byte[]" == s) {
                             s = "";
-                            byte[] backup = (byte[])
+                            byte[] bytes = (byte[])
                             npgsql_data_reader_o.GetValue(column);
-                            foreach(byte b in backup) {
+                            foreach(byte b in bytes) {
                                 s += b.ToString("X2");
                             }
                         }
