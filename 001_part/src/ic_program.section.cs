@@ -799,32 +799,32 @@ public partial class ic_program
     private int repeat(string i_s)
     {
         char[] split = new Char[]{'+','-','*','/'};
-        int dummy = 0;
+        int op = 0;
         int i = 0;
         int j = 0;
         string[] data;
-        string dummy_s = "";
+        string value_s = "";
         char dummy_c = ' ';
 
-        if (-1 != (dummy = i_s.IndexOfAny(split)))
+        if (-1 != (op = i_s.IndexOfAny(split)))
         {
             data = i_s.Split(split);
             if (2 != data.Length) return -1;
-            if (!set_data(ref dummy_s, ref dummy_c, data[0])) return -1;
-            if (!z.to_int(ref i, dummy_s.Trim(), '+')) return -1;
-            if (!set_data(ref dummy_s, ref dummy_c, data[1])) return -1;
-            if (!z.to_int(ref j, dummy_s.Trim(), '0')) return -1;
-            if ('+' == i_s[dummy]) i = i + j;
-            else if ('-' == i_s[dummy]) i = i - j;
-            else if ('*' == i_s[dummy]) i = i * j;
+            if (!set_data(ref value_s, ref dummy_c, data[0])) return -1;
+            if (!z.to_int(ref i, value_s.Trim(), '+')) return -1;
+            if (!set_data(ref value_s, ref dummy_c, data[1])) return -1;
+            if (!z.to_int(ref j, value_s.Trim(), '0')) return -1;
+            if ('+' == i_s[op]) i = i + j;
+            else if ('-' == i_s[op]) i = i - j;
+            else if ('*' == i_s[op]) i = i * j;
             else if (0 == j) return -1;
             else i = i / j;
             if (0 > i) i = 0;
         }
         else
         {
-            if (!set_data(ref dummy_s, ref dummy_c, i_s)) return -1;
-            if (!z.to_int(ref i, dummy_s.Trim(), '+')) return -1;
+            if (!set_data(ref value_s, ref dummy_c, i_s)) return -1;
+            if (!z.to_int(ref i, value_s.Trim(), '+')) return -1;
         }
         return i;
     }
