@@ -77,7 +77,7 @@ public class ic_section
 		if (opt4_s[0] == '0'){
 			if (data_sx[0] == "" && data_sx.Length == 1) return 0;
 			for (int xj = 0; xj < data_sx.Length; xj++){
-				if (!set_name(ref w_data_o, ref w_kind_s, data_sx[xj])) return 9;
+				if (!set_name(ref w_data_o, ref w_kind_s, data_sx[xj].Trim())) return 9;
 				if (w_data_set(z.db_record_cnt == 0 ? "" : (string)z.sql_o.sql_a[xj])!=0) return 9;
 			}
 			return 0;
@@ -1346,7 +1346,7 @@ public class ic_section
 				xf_found = 0;
 				foreach (string xf_s2 in xf_column_sx){
 					string xf_field_s = xf_s2.Trim();
-					if ("" == xf_field_s) xf_type_a.Add(" ");
+					if ("" == xf_field_s) xf_type_a.Add(null);
 					else{
 						xf_k = 0;
 						while (true){
@@ -1395,6 +1395,7 @@ public class ic_section
 					xf_values_s = xf_sep_s = "";
 					xf_k = 0;
 					while (xf_type_a.Count > xf_k){
+						if (null == xf_type_a[xf_k]){ xf_k++; continue; }
 						if (z.equal((string)xf_type_a[xf_k], " ", "E")) xf_values_s += xf_sep_s + (((xf_data_a.Count <= xf_k) || ("" == (string)xf_data_a[xf_k])) ? (("E" == (string)xf_type_a[xf_k]) ? "NULL" : "' '") : z.sql_char((string)xf_data_a[xf_k]));
 						else xf_values_s += xf_sep_s + (((xf_data_a.Count <= xf_k) || ("" == (string)xf_data_a[xf_k])) ? "0" : sql_number((string)xf_data_a[xf_k]));
 						xf_sep_s = ",";
