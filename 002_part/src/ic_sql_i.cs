@@ -112,13 +112,13 @@ public class ic_sql_i {
 			}
 			goto JUMP2;
 		}
-		else if (tmp_s.StartsWith("COMMIT ")) {
+		else if (tmp_s.StartsWith("COMMIT ") || "COMMIT" == tmp_s.TrimEnd()) {
 			if (0 != transaction(0)) {
 				goto JUMP;
 			}
 			goto JUMP2;
 		}
-		else if (tmp_s.StartsWith("ROLLBACK ")) {
+		else if (tmp_s.StartsWith("ROLLBACK ") || "ROLLBACK" == tmp_s.TrimEnd()) {
 			if (0 != transaction(1)) {
 				goto JUMP;
 			}
@@ -188,13 +188,13 @@ public class ic_sql_i {
 					}
 					else {
 						tmp_s = db2_data_reader_o.GetValue(column).ToString().TrimEnd();
-						// Byte arrays become their decimal bytes concatenated, for example {1,
-						// 255} becomes "1255".
+						// Byte arrays become their hex bytes concatenated, for example {1,
+						// 255} becomes "01FF".
 						if ("System.Byte[]" == tmp_s) {
 							tmp_s = string.Empty;
 							byte[] byte_xx = (byte[]) db2_data_reader_o.GetValue(column);
 							foreach (byte byte_x in byte_xx) {
-								tmp_s += byte_x;
+								tmp_s += byte_x.ToString("X2");
 							}
 						}
 					}
@@ -216,6 +216,9 @@ public class ic_sql_i {
 
 	JUMP:
 		status_i = 5;
+		if (null != db2_data_reader_o && false == db2_data_reader_o.IsClosed) {
+			db2_data_reader_o.Close();
+		}
 		if (z.sw_cgi == 0) {
 			z.err3_s = i_sql_s;
 		}

@@ -115,13 +115,13 @@ public class ic_sql_m {
 				goto JUMP2;
 			}
 		}
-		else if (tmp_s.StartsWith("COMMIT ")) {
+		else if (tmp_s.StartsWith("COMMIT ") || "COMMIT" == tmp_s.TrimEnd()) {
 			if (0 != transaction(0)) {
 				goto JUMP;
 			}
 			goto JUMP2;
 		}
-		else if (tmp_s.StartsWith("ROLLBACK ")) {
+		else if (tmp_s.StartsWith("ROLLBACK ") || "ROLLBACK" == tmp_s.TrimEnd()) {
 			if (0 != transaction(1)) {
 				goto JUMP;
 			}
@@ -193,13 +193,12 @@ public class ic_sql_m {
 					else {
 						tmp_s = mssql_data_reader_o.GetValue(column).ToString().TrimEnd();
 						// Binary columns print as their type name, so they are rebuilt as the
-						// decimal bytes joined with no separator. For example {1, 255} becomes
-						// "1255".
+						// hex bytes joined together. For example {1, 255} becomes "01FF".
 						if ("System.Byte[]" == tmp_s) {
 							tmp_s = string.Empty;
 							byte[] byte_xx = (byte[]) mssql_data_reader_o.GetValue(column);
 							foreach (byte byte_x in byte_xx) {
-								tmp_s += byte_x;
+								tmp_s += byte_x.ToString("X2");
 							}
 						}
 					}

@@ -140,7 +140,7 @@ public class ic_sql_o
                 goto quit;
             }
         }
-        if ( sql_s.StartsWith( "COMMIT " ))
+        if ( sql_s.StartsWith( "COMMIT " ) || "COMMIT" == sql_s.TrimEnd())
         {
             if ( 0 != transaction( 0 ) )
             {
@@ -148,7 +148,7 @@ public class ic_sql_o
             }
             goto quit;
         }
-        if ( sql_s.StartsWith( "ROLLBACK " ))
+        if ( sql_s.StartsWith( "ROLLBACK " ) || "ROLLBACK" == sql_s.TrimEnd())
         {
             if ( 0 != transaction( 1 ) )
             {
@@ -227,7 +227,7 @@ next:
                     b_x = (Byte[])OracleDataReader_o.GetValue( column );
                     foreach ( Byte b in b_x )
                     {
-                        i_command_s = i_command_s + b.ToString();
+                        i_command_s = i_command_s + b.ToString("X2");
                     }
                 }
             }

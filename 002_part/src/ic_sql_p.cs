@@ -116,11 +116,11 @@ public class ic_sql_p {
 				goto JUMP2;
 			}
 		}
-		else if (tmp_s.StartsWith("COMMIT ")) {
+		else if (tmp_s.StartsWith("COMMIT ") || "COMMIT" == tmp_s.TrimEnd()) {
 			transaction(0);
 			goto JUMP2;
 		}
-		else if (tmp_s.StartsWith("ROLLBACK ")) {
+		else if (tmp_s.StartsWith("ROLLBACK ") || "ROLLBACK" == tmp_s.TrimEnd()) {
 			transaction(1);
 			goto JUMP2;
 		}
