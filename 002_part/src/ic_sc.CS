@@ -761,6 +761,11 @@ public class ic_sc : ScrollableControl
 
     void key_down_single(Keys i_keys_o, bool i_shift_b, bool i_control_b, bool i_alt_b)
     {
+	if (InvokeRequired)
+	{
+	    Invoke(new MethodInvoker(delegate { key_down_single(i_keys_o, i_shift_b, i_control_b, i_alt_b); }));
+	    return;
+	}
 	for (;;)
 	{
 	    if (true == sw_key_down_single_b)
@@ -1297,7 +1302,7 @@ public class ic_sc : ScrollableControl
 	    line_cnt = y_mouse_down - z.program_o.line_start + 1;
 
 	    if (1 < z.program_o.line_offset)
-		line_cnt = (line_cnt + z.program_o.line_offset) / ((1 <= z.program_o.line_offset) ? z.program_o.line_offset : 1);
+		line_cnt = (line_cnt + z.program_o.line_offset - 1) / ((1 <= z.program_o.line_offset) ? z.program_o.line_offset : 1);
 
 	    column_cnt = x_mouse_down / ((1 <= z.program_o.column_offset) ? z.program_o.column_offset : 1) + 1;
 
@@ -1564,10 +1569,11 @@ public class ic_sc : ScrollableControl
 	if (true == sw_err_msg_b) //   IME ON/OFF DOUBLE DISPRAY PREVENT
 	    return;
 
+	bool abort_b = z.SW_ABORT == z.sw_err;
 	if (z.SW_OFF != z.sw_err)
 	    err();
 
-	if ((z.SW_ABORT == z.sw_err && 'J' != z.program_c) || -9 == z.sw_program)
+	if ((abort_b && 'J' != z.program_c) || -9 == z.sw_program)
 	    z.form_o.Close();
     } // fin
 
