@@ -221,7 +221,7 @@ static void Main ( string[] i_arg_sx )
 		+ (( ! sw_menu3_b ) ? ">'00'" : step_s + "='"+sql_quote(menu3_s)+"' ")
 		+ ("TRACE" == opt_s ? String.Empty : " AND ZZZZ_TEST IN(' '"				// 2013/11/18
 		+ (("TEST" == z.test_s) ? ",'TEST')" : ")"))						// 2013/09/15 <>'TEST'は取得しない
-		+ " AND Z_CANCEL IS NULL"			// 2017/01/25
+		+ " AND Z_CANCEL IS NULL ORDER BY ZZZZ_MENU3"			// 2017/01/25
 		;
 
 		if (( z.sql_o.sql_dbo_zzzz( menu_a, work_s ) != 0 )) {
