@@ -76,7 +76,7 @@ public class ic_section{
         if('0'==opt4_s[0]){
             if(""==data_sx[0] && 1==data_sx.Length) return 0;
             for(t1=0;t1<data_sx.Length;t1++){
-                if(set_name(ref w_data_o,ref w_kind_s,data_sx[t1])==false) return 9;
+                if(set_name(ref w_data_o,ref w_kind_s,data_sx[t1].Trim())==false) return 9;
                 if(0!=w_data_set(z.db_record_cnt==0?"":(string)z.sql_o.sql_a[t1])) return 9;
             }
         }else{
@@ -1372,7 +1372,7 @@ public class ic_section{
             if(0!=(int8=z.sql_o.get_table(opt1_s,0,usr_s))) goto EXIT6;
             int5=0;
             foreach(string name1_s in strar1){
-                str7=name1_s.Trim();if(""==str7) type_a.Add(" ");else{ for(int1=0;;int1+=2){
+                str7=name1_s.Trim();if(""==str7) type_a.Add(null);else{ for(int1=0;;int1+=2){
                     if(z.sql_o.table_a.Count<=int1) {z.err_s=cmd_s+"{} TABLE DATA NAME ["+str7+"] NOT FOUND";goto ERROR10;}else if(str7==(string)z.sql_o.table_a[int1])
                         {type_a.Add(z.type((string)z.sql_o.table_a[int1+1]));str1=str1+(""==str1?"":",")+str7;int5=1;break;}}}
             }
@@ -1391,6 +1391,7 @@ public class ic_section{
             while(0==(int8=read_o.read())){
                 z.csv_in(w_data_a,read_o.data_s,opt3_s);str5="";str2="";
                 for(int1=0;type_a.Count>int1;int1++){
+                    if(null==type_a[int1]) continue;
                     if(true==z.equal((string)type_a[int1]," ","E"))
                         str5=str5+str2+(w_data_a.Count>int1 && ""!=(string)w_data_a[int1]?z.sql_char((string)w_data_a[int1]):("E"==(string)type_a[int1]?"NULL":"' '"));
                     else if(w_data_a.Count>int1 && ""!=(string)w_data_a[int1]){
@@ -1418,8 +1419,8 @@ public class ic_section{
             if(-1!=opt1_s.IndexOf(' ') || ""==opt1_s) goto EXIT4;
             if(""==opt2_s){z.err_s="KEY IS SPACE"; goto ERROR10;}
             key_sx=new string[1];data_sx=new string[1];key_sx[0]="";data_sx[0]="";
-            if(""==opt3_s) {sw_data_b=false;if('3'==opt4_s[0]) {z.err_s="DATA IS SPACE [CHANGE]"; goto ERROR10;}}else sw_data_b=true;
-            if(('0'!=opt4_s[0] && '1'!=opt4_s[0] && '2'!=opt4_s[0] && '3'!=opt4_s[0]) || 3<opt4_s.Length){z.err_s="OPERATION{"+opt4_s+"} NG"; goto ERROR10;}
+            if(""==opt3_s) {sw_data_b=false;if(""!=opt4_s && '3'==opt4_s[0]) {z.err_s="DATA IS SPACE [CHANGE]"; goto ERROR10;}}else sw_data_b=true;
+            if(""==opt4_s || ('0'!=opt4_s[0] && '1'!=opt4_s[0] && '2'!=opt4_s[0] && '3'!=opt4_s[0]) || 3<opt4_s.Length){z.err_s="OPERATION{"+opt4_s+"} NG"; goto ERROR10;}
             for(int1=1;int1<opt4_s.Length;int1++) if('E'==opt4_s[int1] && '0'!=opt4_s[0]) sw_e_program_b=true;
                 else if('P'==opt4_s[int1] && z.equal(opt4_s[0],'1','3')) sw_p_program_b=true;
                 else if('N'==opt4_s[int1]) sw_n_program_b=true;
@@ -1634,12 +1635,15 @@ public class ic_section{
             if('+'==c3) w_decimal+=w_decimal2;
             else if('-'==c3) w_decimal-=w_decimal2;
             else if('*'==c3) w_decimal*=w_decimal2;
-            else if('/'==c3) w_decimal/=w_decimal2;
+            else if('/'==c3){
+                if(0==w_decimal2) goto ERROR2;
+                w_decimal/=w_decimal2;
+            }
             if(0==i_compute_cut) w_decimal=decimal.Round(w_decimal,int3);
             w2_s=w_decimal+"";
             if(1==i_compute_cut) if(-1!=(int1=w2_s.IndexOf('.'))){
                 if(0<int3) int1+=int3+1;
-                w2_s=w2_s.Substring(0,int1);
+                w2_s=w2_s.Substring(0,Math.Min(int1,w2_s.Length));
             }
         }
         if(0!=w_data_set(w2_s)) goto ERROR2;

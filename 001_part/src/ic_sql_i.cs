@@ -151,12 +151,13 @@ public class ic_sql_i {
         // BEGIN TRANSACTIONをチェック
         string sql_s = i_sql_s.ToUpper(); // 大文字に変換
         // Unlike the SQL Server runner, any statement starting with "BEGIN " ends here without
-        // being run. "BEGIN TRAN…" opens a transaction, and anything else is silently skipped.
+        // being run. "BEGIN TRAN…" opens a transaction unless one is open, and anything else is
+        // silently skipped.
         if(sql_s.StartsWith("BEGIN ")) {
             for(i = 6; i_sql_s.Length > i; i++) {
                 if(' ' != i_sql_s[i]) break;
             }
-            if(sql_s.Substring(i).StartsWith("TRAN")) {
+            if(sql_s.Substring(i).StartsWith("TRAN") && TRANSACTION != sw) {
                 db2_transaction_o = db2_connection_o.BeginTransaction();
                 db2_command_o.Transaction = db2_transaction_o;
                 sw = TRANSACTION;
@@ -165,13 +166,13 @@ public class ic_sql_i {
         }
 
         // COMMIT
-        if(sql_s.StartsWith("COMMIT ")) {
+        if(sql_s.StartsWith("COMMIT ") || "COMMIT" == sql_s.TrimEnd()) {
             if(0 != transaction(0)) goto L10;
             goto L11;
         }
 
         // ROLLBACK
-        if(sql_s.StartsWith("ROLLBACK ")) {
+        if(sql_s.StartsWith("ROLLBACK ") || "ROLLBACK" == sql_s.TrimEnd()) {
             if(0 != transaction(1)) goto L10;
             goto L11;
         }
@@ -287,14 +288,14 @@ public class ic_sql_i {
                     else {
                         s = db2_data_reader_o.GetValue(column).ToString()
                             .TrimEnd();
-                        // Binary values become their bytes' decimal digits joined together, for
-                        // example bytes 1 and 23 give "123".
+                        // Binary values become their bytes' hex digits joined together, for
+                        // example bytes 1 and 23 give "0117".
                         if("System.Byte[]" == s) {
                             s = "";
-                            byte[] backup = (byte[])
+                            byte[] bytes = (byte[])
                             db2_data_reader_o.GetValue(column);
-                            foreach(byte b in backup) {
-                                s += b.ToString();
+                            foreach(byte b in bytes) {
+                                s += b.ToString("X2");
                             }
                         }
                     }
@@ -320,6 +321,8 @@ public class ic_sql_i {
         }
 
       L10: e = 5;
+
+        if(null != db2_data_reader_o && !db2_data_reader_o.IsClosed) db2_data_reader_o.Close();
 
         if(0 == z.sw_cgi) z.err3_s = i_sql_s;
         else              z.err3_s = "";

@@ -179,13 +179,13 @@ public class ic_sql_m {
         }
 
         // COMMIT
-        if(sql_s.StartsWith("COMMIT ")) {
+        if(sql_s.StartsWith("COMMIT ") || "COMMIT" == sql_s.TrimEnd()) {
             if(0 != transaction(0)) goto L10;
             goto L11;
         }
 
         // ROLLBACK
-        if(sql_s.StartsWith("ROLLBACK ")) {
+        if(sql_s.StartsWith("ROLLBACK ") || "ROLLBACK" == sql_s.TrimEnd()) {
             if(0 != transaction(1)) goto L10;
             goto L11;
         }
@@ -266,8 +266,8 @@ public class ic_sql_m {
                 }
                 catch(SqlException o) {
                     sql_error(o);
-                    // A read error leaves the reader open and falls through to the failure exit
-                    // with code 5.
+                    // A read error falls through to the failure exit with code 5, which closes
+                    // the reader.
                     break;
                 }
                 if(false == ex) {
@@ -308,14 +308,13 @@ public class ic_sql_m {
                         s = mssql_data_reader_o.GetValue(column).ToString()
                             .TrimEnd();
                         // A byte array's ToString gives only its type name. Each byte is therefore
-                        // written as decimal digits with no separator, so bytes 1 and 23 give
-                        // "123".
+                        // written as two hex digits, so bytes 1 and 23 give "0117".
                         if("System.Byte[]" == s) {
                             s = "";
-                            byte[] backup = (byte[])
+                            byte[] bytes = (byte[])
                             mssql_data_reader_o.GetValue(column);
-                            foreach(byte b in backup) {
-                                s += b.ToString();
+                            foreach(byte b in bytes) {
+                                s += b.ToString("X2");
                             }
                         }
                     }
@@ -345,6 +344,11 @@ public class ic_sql_m {
 
       // Failure paths jump here. Successful paths jump to L11 and skip setting the error code.
       L10: e = 5;
+
+        if(null != mssql_data_reader_o && !mssql_data_reader_o.IsClosed) {
+            try { mssql_data_reader_o.Close(); }
+            catch(SqlException) { }
+        }
 
         // The failed statement text is kept for display only when not running as CGI.
         if(0 == z.sw_cgi) z.err3_s = i_sql_s;

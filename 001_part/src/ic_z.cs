@@ -1086,9 +1086,11 @@ public class ic_z {
     if ("REAL"!=test_s) return SW_OFF;
     int wa;
     int wd=0;
-    for (wa=0;i_msg_s.Length>wa;
-        wd+=form_length(ref wa,i_msg_s[wa]),wa++)
-        if (49998<wd+form_length(ref wa,i_msg_s[wa])) break;
+    for (wa=0;i_msg_s.Length>wa;wa++) {
+      int wi=wa;int wj=form_length(ref wa,i_msg_s[wa]);
+      if (49998<wd+wj) {wa=wi;break;}
+      wd+=wj;
+    }
     sql_o.sql_dbo_zzzz("INSERT INTO "
         +sql_o.m_real_dbo_zzzz()+"_I_ERROR_TABLE("
         +z_insert_name()+",ZZZZ_JOB,ZZZZ_COMPUTER,ZZZZ_ERROR) "
@@ -1247,7 +1249,7 @@ public class ic_z {
   //========================================================================
   public string fix_form_length(string i_s,int i_i) {
     string wa=set_form_length(i_s,i_i);
-    return wa.PadRight(i_i-wa.Length);
+    return wa.PadRight(wa.Length+i_i-form_length(wa));
   }
   //========================================================================
   public string set_form_length(string i_s,int i_i) {
@@ -1712,7 +1714,7 @@ public class ic_z {
     int wa=0;
     for (int wd=0;wd<i_s.Length;wd++,wa++) {
       if (Char.IsSurrogate(i_s[wd])) wd++;
-      else while (true) if (UNION==kind_code(i_s[wd])) wd++;
+      else while (true) if (wd+1<i_s.Length && UNION==kind_code(i_s[wd+1])) wd++;
         else break;
     }
     return wa;

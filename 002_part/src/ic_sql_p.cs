@@ -116,11 +116,11 @@ public class ic_sql_p {
 				goto JUMP2;
 			}
 		}
-		else if (tmp_s.StartsWith("COMMIT ")) {
+		else if (tmp_s.StartsWith("COMMIT ") || "COMMIT" == tmp_s.TrimEnd()) {
 			transaction(0);
 			goto JUMP2;
 		}
-		else if (tmp_s.StartsWith("ROLLBACK ")) {
+		else if (tmp_s.StartsWith("ROLLBACK ") || "ROLLBACK" == tmp_s.TrimEnd()) {
 			transaction(1);
 			goto JUMP2;
 		}
@@ -215,6 +215,9 @@ public class ic_sql_p {
 
 	JUMP:
 		status_i = 5;
+		if (null != npgsql_data_reader_o && false == npgsql_data_reader_o.IsClosed) {
+			npgsql_data_reader_o.Close();
+		}
 		if (z.sw_cgi == 0) {
 			z.err3_s = i_sql_s;
 		}

@@ -77,7 +77,7 @@ public class ic_section
 		if (opt4_s[0] == '0'){
 			if (data_sx[0] == "" && data_sx.Length == 1) return 0;
 			for (int xj = 0; xj < data_sx.Length; xj++){
-				if (!set_name(ref w_data_o, ref w_kind_s, data_sx[xj])) return 9;
+				if (!set_name(ref w_data_o, ref w_kind_s, data_sx[xj].Trim())) return 9;
 				if (w_data_set(z.db_record_cnt == 0 ? "" : (string)z.sql_o.sql_a[xj])!=0) return 9;
 			}
 			return 0;
@@ -1001,11 +1001,11 @@ public class ic_section
 				if (1 != z.sw_setup) goto L2;
 				if (!z.program_o.read1_o.open(z.server_file_path() + z.DIR_S + "BIN" + z.DIR_S + z.server_name_s + "_" + z.system_s + ".CFG", "")) goto L2;
 				z.program_o.read1_o.close();
-				if (!z.program_o.write1_o.open(z.server_file_path() + z.DIR_S + "BIN" + z.DIR_S + z.server_name_s + "_" + z.system_s + ".I", "", "")) goto L2;
 				if ("OK" == ic_password.pwd64(opt1_s, z)){
+					if (!z.program_o.write1_o.open(z.server_file_path() + z.DIR_S + "BIN" + z.DIR_S + z.server_name_s + "_" + z.system_s + ".I", "", "")) goto L2;
 					z.program_o.write1_o.write(z.lang_s + "\t" + z.server_name_s + "\t" + z.system_s + "\t" + z.db_soft_s + "\t" + z.setup_s + "\t" + z.instance_s + "\t" + z.system_name_s + "\t" + z.password_real_s + "\t" + z.password_test_s + "\t" + z.password_link_s + "\t" + ic_password.pwd32set(opt1_s, z));
+					z.program_o.write1_o.close();
 				}
-				z.program_o.write1_o.close();
 				goto L2;
 			case "WRITE1":
 				z.program_o.sw_text_b = false;
@@ -1346,7 +1346,7 @@ public class ic_section
 				xf_found = 0;
 				foreach (string xf_s2 in xf_column_sx){
 					string xf_field_s = xf_s2.Trim();
-					if ("" == xf_field_s) xf_type_a.Add(" ");
+					if ("" == xf_field_s) xf_type_a.Add(null);
 					else{
 						xf_k = 0;
 						while (true){
@@ -1395,6 +1395,7 @@ public class ic_section
 					xf_values_s = xf_sep_s = "";
 					xf_k = 0;
 					while (xf_type_a.Count > xf_k){
+						if (null == xf_type_a[xf_k]){ xf_k++; continue; }
 						if (z.equal((string)xf_type_a[xf_k], " ", "E")) xf_values_s += xf_sep_s + (((xf_data_a.Count <= xf_k) || ("" == (string)xf_data_a[xf_k])) ? (("E" == (string)xf_type_a[xf_k]) ? "NULL" : "' '") : z.sql_char((string)xf_data_a[xf_k]));
 						else xf_values_s += xf_sep_s + (((xf_data_a.Count <= xf_k) || ("" == (string)xf_data_a[xf_k])) ? "0" : sql_number((string)xf_data_a[xf_k]));
 						xf_sep_s = ",";
@@ -1426,12 +1427,12 @@ public class ic_section
 				data_sx=new string[1]{""};
 				if ("" == opt3_s){
 					sw_data_b = false;
-					if (opt4_s[0] == '3'){
+					if ("" != opt4_s && opt4_s[0] == '3'){
 						z.err_s="DATA IS SPACE [CHANGE]";
 						goto L69;
 					}
 				}else sw_data_b = true;
-				if ((opt4_s[0] != '0' && opt4_s[0] != '1' && opt4_s[0] != '2' && opt4_s[0] != '3') || 3<opt4_s.Length){
+				if ("" == opt4_s || (opt4_s[0] != '0' && opt4_s[0] != '1' && opt4_s[0] != '2' && opt4_s[0] != '3') || 3<opt4_s.Length){
 					z.err_s="OPERATION{"+opt4_s+"} NG";
 					goto L69;
 				}
@@ -1665,13 +1666,13 @@ public class ic_section
 			xf_ss = "" + xf_xxx;
 		}else{
 			if (!z.to_decimal(ref xf_xx, xt_s, '-', 1)) goto L5;
-			if ('+' == xf_c) xf_x += xf_xx; else if ('-' == xf_c) xf_x -= xf_xx; else if ('*' == xf_c) xf_x *= xf_xx; else if ('/' == xf_c) xf_x /= xf_xx;
+			if ('+' == xf_c) xf_x += xf_xx; else if ('-' == xf_c) xf_x -= xf_xx; else if ('*' == xf_c) xf_x *= xf_xx; else if ('/' == xf_c){ if (0 == xf_xx) goto L5; xf_x /= xf_xx; }
 			if (0 == i_compute_cut) xf_x = Decimal.Round(xf_x, xf_x2);
 			xf_ss = "" + xf_x;
 			if (1 == i_compute_cut)
 				if (-1 != (xf_ix = xf_ss.IndexOf('.'))){
 					if (0 < xf_x2)xf_ix += xf_x2 + 1;
-					xf_ss = xf_ss.Substring(0, xf_ix);
+					xf_ss = xf_ss.Substring(0, Math.Min(xf_ix, xf_ss.Length));
 				}
 		}
 		if (0 != w_data_set(xf_ss)) goto L5;

@@ -69,10 +69,10 @@ static void Main ( string[] i_arg_sx )
 			rc = 9; goto L2;		// ERR-STOP
 		}
 		string    v = System.Environment.GetEnvironmentVariable("PATH_INFO");
-		// Only a PATH_INFO that differs from the empty string is treated as a web call;
+		// Only a PATH_INFO that is set and differs from the empty string is treated as a web call;
 		// ic_cgi.begin then sets z.sw_cgi, which decides below whether the job comes from the
 		// arguments or from the request.
-		if (( String.Empty != v )) {		// CGI
+		if (( ! String.IsNullOrEmpty( v ) )) {		// CGI
 			cgi_o = new ic_cgi(z);
 			if (( ! cgi_o.begin( v, i_arg_sx ) )) {
 				goto L1;					// ERR-END
@@ -168,6 +168,7 @@ static void Main ( string[] i_arg_sx )
 		menu3_s = z.job_s.Substring(8,2);
 		sw_menu3_b  = true;
 		opt_s = ("TEST" == z.test_s ? "TRACE" : "ONE");
+		jobg_s = z.job_s;
 	}
 	if (( ! z.program_o.read_etc() )) {
 		rc = 9; goto L2;								// ERR-STOP
@@ -220,7 +221,7 @@ static void Main ( string[] i_arg_sx )
 		+ (( ! sw_menu3_b ) ? ">'00'" : step_s + "='"+sql_quote(menu3_s)+"' ")
 		+ ("TRACE" == opt_s ? String.Empty : " AND ZZZZ_TEST IN(' '"				// 2013/11/18
 		+ (("TEST" == z.test_s) ? ",'TEST')" : ")"))						// 2013/09/15 <>'TEST'は取得しない
-		+ " AND Z_CANCEL IS NULL"			// 2017/01/25
+		+ " AND Z_CANCEL IS NULL ORDER BY ZZZZ_MENU3"			// 2017/01/25
 		;
 
 		if (( z.sql_o.sql_dbo_zzzz( menu_a, work_s ) != 0 )) {

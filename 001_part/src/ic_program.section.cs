@@ -734,7 +734,14 @@ public partial class ic_program
         , string i_data_s
     )
     {
-        get_keep(i_name_s);
+        z.sql_o.sql_dbo_zzzz_real_test
+        (
+            "SELECT ZZZZ_KEEP,Z_CANCEL FROM " + z.sql_o.m_real_dbo_zzzz() + "_KEEP_TABLE" +
+            " WHERE ZZZZ_COMPUTER=" +
+            z.sql_char(z.computer_s) +
+            " AND ZZZZ_NAME=" +
+            z.sql_char(i_name_s)
+        );
         // An existing row gives two columns (value and cancel mark), so any other count means a
         // new row is inserted.
         if (2 != z.sql_o.sql_a.Count)
@@ -786,37 +793,38 @@ public partial class ic_program
     }
     /// <summary>
     /// Evaluates a name, or two names joined by + - * /, as an integer, with -1 meaning failure.
-    /// The right operand may be zero; with '/' that throws. Results below zero become 0, so for
+    /// A right operand of zero with '/' gives -1 too. Results below zero become 0, so for
     /// example 3-5 gives 0.
     /// </summary>
     private int repeat(string i_s)
     {
         char[] split = new Char[]{'+','-','*','/'};
-        int dummy = 0;
+        int op = 0;
         int i = 0;
         int j = 0;
         string[] data;
-        string dummy_s = "";
+        string value_s = "";
         char dummy_c = ' ';
 
-        if (-1 != (dummy = i_s.IndexOfAny(split)))
+        if (-1 != (op = i_s.IndexOfAny(split)))
         {
             data = i_s.Split(split);
             if (2 != data.Length) return -1;
-            if (!set_data(ref dummy_s, ref dummy_c, data[0])) return -1;
-            if (!z.to_int(ref i, dummy_s.Trim(), '+')) return -1;
-            if (!set_data(ref dummy_s, ref dummy_c, data[1])) return -1;
-            if (!z.to_int(ref j, dummy_s.Trim(), '0')) return -1;
-            if ('+' == i_s[dummy]) i = i + j;
-            else if ('-' == i_s[dummy]) i = i - j;
-            else if ('*' == i_s[dummy]) i = i * j;
+            if (!set_data(ref value_s, ref dummy_c, data[0])) return -1;
+            if (!z.to_int(ref i, value_s.Trim(), '+')) return -1;
+            if (!set_data(ref value_s, ref dummy_c, data[1])) return -1;
+            if (!z.to_int(ref j, value_s.Trim(), '0')) return -1;
+            if ('+' == i_s[op]) i = i + j;
+            else if ('-' == i_s[op]) i = i - j;
+            else if ('*' == i_s[op]) i = i * j;
+            else if (0 == j) return -1;
             else i = i / j;
             if (0 > i) i = 0;
         }
         else
         {
-            if (!set_data(ref dummy_s, ref dummy_c, i_s)) return -1;
-            if (!z.to_int(ref i, dummy_s.Trim(), '+')) return -1;
+            if (!set_data(ref value_s, ref dummy_c, i_s)) return -1;
+            if (!z.to_int(ref i, value_s.Trim(), '+')) return -1;
         }
         return i;
     }
