@@ -716,7 +716,10 @@ public partial class ic_program
         if (o_x > form_x_max) return false;
         return true;
     }
-    public int get_keep(string i_name_s)
+    /// <summary>
+    /// Reads a KEEP value and its cancel mark; a cancelled row counts only with i_cancelled_b.
+    /// </summary>
+    public int get_keep(string i_name_s, bool i_cancelled_b = false)
     {
         return z.sql_o.sql_dbo_zzzz_real_test
         (
@@ -725,7 +728,7 @@ public partial class ic_program
             z.sql_char(z.computer_s) +
             " AND ZZZZ_NAME=" +
             z.sql_char(i_name_s) +
-            " AND Z_CANCEL IS NULL"
+            (i_cancelled_b ? "" : " AND Z_CANCEL IS NULL")
         );
     }
     public bool set_keep
@@ -734,14 +737,7 @@ public partial class ic_program
         , string i_data_s
     )
     {
-        z.sql_o.sql_dbo_zzzz_real_test
-        (
-            "SELECT ZZZZ_KEEP,Z_CANCEL FROM " + z.sql_o.m_real_dbo_zzzz() + "_KEEP_TABLE" +
-            " WHERE ZZZZ_COMPUTER=" +
-            z.sql_char(z.computer_s) +
-            " AND ZZZZ_NAME=" +
-            z.sql_char(i_name_s)
-        );
+        get_keep(i_name_s, true);
         // An existing row gives two columns (value and cancel mark), so any other count means a
         // new row is inserted.
         if (2 != z.sql_o.sql_a.Count)

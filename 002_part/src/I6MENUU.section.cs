@@ -440,18 +440,15 @@ public partial class ic_program{
     return true;
   }
   //#######################################################
-  public int get_keep(string i_name_s) {// 0:成功 他
+  public int get_keep(string i_name_s,bool i_cancelled_b=false) {// 0:成功 他
     return z.sql_o.sql_dbo_zzzz_real_test("SELECT ZZZZ_KEEP,Z_CANCEL"+
         " FROM "+z.sql_o.m_real_dbo_zzzz()+"_KEEP_TABLE WHERE"+
         " ZZZZ_COMPUTER="+z.sql_char(z.computer_s)+
-        " AND ZZZZ_NAME="+z.sql_char(i_name_s)+" AND Z_CANCEL IS NULL");
+        " AND ZZZZ_NAME="+z.sql_char(i_name_s)+(i_cancelled_b ? "" : " AND Z_CANCEL IS NULL"));
   }
   //#######################################################
   public bool set_keep(string i_name_s,string i_data_s) {
-    z.sql_o.sql_dbo_zzzz_real_test("SELECT ZZZZ_KEEP,Z_CANCEL"+
-        " FROM "+z.sql_o.m_real_dbo_zzzz()+"_KEEP_TABLE WHERE"+
-        " ZZZZ_COMPUTER="+z.sql_char(z.computer_s)+
-        " AND ZZZZ_NAME="+z.sql_char(i_name_s));
+    get_keep(i_name_s,true);
     // Two values in sql_a mean a row was found; otherwise a new row is inserted. A cancelled row
     // is found here too, so it takes the UPDATE path.
     if(2!=z.sql_o.sql_a.Count) {// record無し?
