@@ -126,7 +126,7 @@ public partial class ic_program {
     //プライベート
     int sw_caret_keep;                          //キャレット保存スイッチ
     int sw_form;                                //FORM入力繰り返し解除スイッチ
-    int form_start;                             //FORM入力明細開始行
+    public int form_start;                      //FORM入力明細開始行
     int data_start;                             //処理項目開始行
     int set_start;                              //設定明細先頭行
     int program_no;                             //プログラム番号

@@ -1204,10 +1204,10 @@ public class ic_sc: ScrollableControl {
           goto finish;
         }
 
-        // Maps the click to a record cell. Lines are grouped by line_offset, columns by
-        // column_offset, and the cells are numbered down each column first: cnt = line +
-        // (column-1) * line_occurs.
-        line_cnt=y_mouse_down-z.program_o.line_start+1;
+        // Maps the click to a record cell. Lines count from the first record's line, below the
+        // FORM's heading lines, and are grouped by line_offset, columns by column_offset, and the
+        // cells are numbered down each column first: cnt = line + (column-1) * line_occurs.
+        line_cnt=y_mouse_down-z.program_o.line_start+1-(0<z.program_o.form_start?z.program_o.form_start:0);
 
         if(1<z.program_o.line_offset)
           line_cnt=(line_cnt+z.program_o.line_offset-1)/

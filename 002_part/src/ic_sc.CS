@@ -1299,7 +1299,7 @@ public class ic_sc : ScrollableControl
 		goto L1;
 	    } // if (z.program_o.click_data_bottom == y); //   PAGE SCROLL
 
-	    line_cnt = y_mouse_down - z.program_o.line_start + 1;
+	    line_cnt = y_mouse_down - z.program_o.line_start + 1 - (0 < z.program_o.form_start ? z.program_o.form_start : 0);
 
 	    if (1 < z.program_o.line_offset)
 		line_cnt = (line_cnt + z.program_o.line_offset - 1) / ((1 <= z.program_o.line_offset) ? z.program_o.line_offset : 1);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 // INPUT and OUTPUT programs bound to a table, described through the shipped views.
@@ -94,6 +95,21 @@ public class input_test
             Assert.DoesNotContain("Item 30", app_o.text());
             app_o.key("Down Down Down");
             Assert.Contains("Item 30", app_o.text());
+        }
+    }
+
+    // Below a FORM heading line, a click on the lower line of record 2 picks record 2.
+    [Fact]
+    public void output_click_below_a_form_heading_picks_the_record_clicked()
+    {
+        table(4);
+        using (menu_app app_o = start("OUTPUT", "FORM1=Code  Name / Price", "FORM1=@@@@@ @@@@@@@@@@@@@@@@@@@@",
+            "FORM1=      @@@@@@@@@@@@", "CONTROL=0"))
+        {
+            app_o.key("Return");
+            int line = app_o.ui(() => app_o.z.program_o.paint_list_o.paint_a.Cast<ic_paint>().First(p_o => "Item 2" == p_o.data_s.Trim()).y);
+            app_o.click(line + 1, 8);
+            Assert.Equal(2, app_o.ui(() => app_o.z.program_o.record_cnt));
         }
     }
 }

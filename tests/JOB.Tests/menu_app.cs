@@ -171,6 +171,25 @@ public class menu_app : IDisposable
         done(press(Keys.Control | (Keys.A + (i_c - 'A')), (char)(i_c - 'A' + 1)));
     }
 
+    static readonly MethodInfo MOUSE_DOWN = handler("mouse_down", typeof(MouseEventArgs));
+    static readonly MethodInfo MOUSE_UP = handler("mouse_up", typeof(MouseEventArgs));
+
+    // A left click in the middle of a screen cell; the first click after the window takes focus
+    // only restores the focus, so a second one follows it then.
+    public void click(int i_line, int i_column)
+    {
+        ui(() =>
+        {
+            MouseEventArgs e_o = new MouseEventArgs(MouseButtons.Left, 1, i_column * z.x_font, (i_line - 1) * z.y_font + z.y_font / 2, 0);
+            for (int i = z.FOCUS_ON_TO_ON > z.sw_focus ? 2 : 1; 0 < i; i--)
+            {
+                MOUSE_DOWN.Invoke(sc_o, new object[] { sc_o, e_o });
+                MOUSE_UP.Invoke(sc_o, new object[] { sc_o, e_o });
+            }
+            return 0;
+        });
+    }
+
     // A key that makes the program show its error dialog, answered with OK as a user does.
     public void key_ok(string i_s)
     {
