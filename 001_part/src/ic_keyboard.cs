@@ -262,9 +262,9 @@ public class ic_keyboard
      goto L1;
     }
     // A combining character is accepted only when the whole cluster measures the same width as its
-    // second character alone, meaning it merged into one glyph. If it widens the text, the key is
+    // base character alone, meaning it merged into one glyph. If it widens the text, the key is
     // refused.
-    if (TextRenderer.MeasureText(wk_str, data_o.font_o, new Size(1, 1), TextFormatFlags.NoPrefix).Width != TextRenderer.MeasureText(wk_str.Substring(1, 1), data_o.font_o, new Size(1, 1), TextFormatFlags.NoPrefix).Width)
+    if (TextRenderer.MeasureText(wk_str, data_o.font_o, new Size(1, 1), TextFormatFlags.NoPrefix).Width != TextRenderer.MeasureText(wk_str.Substring(0, 1), data_o.font_o, new Size(1, 1), TextFormatFlags.NoPrefix).Width)
     {
      goto L1;
     }

@@ -414,7 +414,7 @@ L6:;
 			value_s = z.db_o.check1_type_s;
 			goto L16;
 		case "_CHECK2_TYPE1":
-			value_s = z.check2_type1_char_s + "," + z.check2_type1_nchar_s + "," + z.check2_type1_decimal_s + "," + z.check2_type1_float_s + "," + z.check2_type1_float_s +  "," + z.check2_type1_datetime_s
+			value_s = z.check2_type1_char_s + "," + z.check2_type1_nchar_s + "," + z.check2_type1_decimal_s + "," + z.check2_type1_float_s + "," + z.check2_type1_datetime_s
 						+ "," + z.check2_type1_int_s;
 			goto L16;
 		case "_CHECK2_TYPE1_CHAR":
@@ -1089,7 +1089,7 @@ L6:;
 		int under_pos = key_s.IndexOf('_');
 		// "^NAME" or "^NAME_" becomes the fixed link key "@ZZZZ_LINK_NAME_<real_test>_<job
 		// permission>". "^NAME_P" uses P as the last part instead.
-		if (2 > under_pos || under_pos + 1 == key_s.Length) key_s = "@ZZZZ_LINK_" + key_s.Substring(1) + "_" + z.real_test_s + '_' + job_permission_s;
+		if (2 > under_pos || under_pos + 1 == key_s.Length) key_s = "@ZZZZ_LINK_" + key_s.Substring(1).TrimEnd('_') + "_" + z.real_test_s + '_' + job_permission_s;
 		else key_s = "@ZZZZ_LINK_" + key_s.Substring(1, under_pos - 1) + "_" + z.real_test_s + '_' + key_s.Substring(under_pos + 1);
 	}
 

@@ -134,8 +134,9 @@ public class ic_sql {
                 else if ("O" == z.db_s) { sql_o_o = new ic_sql_o(z); sql_d = sql_o_o.sql; close_d = sql_o_o.close; } //o
                 else if ("I" == z.db_s) { sql_i_o = new ic_sql_i(z); sql_d = sql_i_o.sql; close_d = sql_i_o.close; } //i
                 else if ("P" == z.db_s) { sql_p_o = new ic_sql_p(z); sql_d = sql_p_o.sql; close_d = sql_p_o.close; } //p
+                else sw_sql = 0;
             }
-        } catch (System.Exception e) { z.err_s = e.Message; return 5; }
+        } catch (System.Exception e) { sw_sql = 0; z.err_s = e.Message; return 5; }
         // Reached when db_s named no known engine or is empty; no delegate was bound, so calling
         // sql_d here would fail.
         if (0 == sw_sql) {z.err_s = "SQL NG(RDBMS NOT READY)"; return 5;}

@@ -301,13 +301,13 @@ public partial class ic_keyboard
                     ,new Size(1,1)
                     ,TextFormatFlags.NoPrefix
                 );
-                // The combination is kept only if it renders exactly as wide as a single glyph
-                // (s_s.Substring(1,1) is the first character after the base). A mark that adds
-                // visible width would break the fixed character-cell layout.
+                // The combination is kept only if it renders exactly as wide as its base alone
+                // (s_s.Substring(0,1)), so it merged into one glyph. A mark that adds visible width
+                // would break the fixed character-cell layout.
                 if(
                     size_o.Width
                     != TextRenderer.MeasureText(
-                        s_s.Substring(1,1)
+                        s_s.Substring(0,1)
                         ,data_o.font_o
                         ,new Size(1,1)
                         ,TextFormatFlags.NoPrefix

@@ -362,7 +362,7 @@ public partial class ic_program
 				aa = z.db_o.check1_type_s;
 				goto sharp4;
 			case "_CHECK2_TYPE1":
-				aa = z.check2_type1_char_s + "," + z.check2_type1_nchar_s + "," + z.check2_type1_decimal_s + "," + z.check2_type1_float_s + "," + z.check2_type1_float_s + "," + z.check2_type1_datetime_s + "," + z.check2_type1_int_s;
+				aa = z.check2_type1_char_s + "," + z.check2_type1_nchar_s + "," + z.check2_type1_decimal_s + "," + z.check2_type1_float_s + "," + z.check2_type1_datetime_s + "," + z.check2_type1_int_s;
 				goto sharp4;
 			case "_CHECK2_TYPE1_CHAR":
 				aa = z.check2_type1_char_s;
@@ -1032,7 +1032,7 @@ public partial class ic_program
 				comma = 1;
 				comma_i = err_a_plus.IndexOf( '_' );
 				if ( 2 > comma_i || comma_i + 1 == err_a_plus.Length ) {
-					err_a_plus = "@ZZZZ_LINK_" + err_a_plus.Substring( 1 ) + "_" + z.real_test_s + '_' + job_permission_s;
+					err_a_plus = "@ZZZZ_LINK_" + err_a_plus.Substring( 1 ).TrimEnd( '_' ) + "_" + z.real_test_s + '_' + job_permission_s;
 				} else {
 					err_a_plus = "@ZZZZ_LINK_" + err_a_plus.Substring( 1, ( comma_i - 1 ) ) + "_" + z.real_test_s + '_' + err_a_plus.Substring( comma_i + 1 );
 				}

@@ -176,8 +176,8 @@ public class ic_sql {
             // The backend delegates are bound only once, while sw_sql is 0. sql_close can set it
             // back to 0 to force a rebind on the next call.
             if (0 == sw_sql) {
-                // sw_sql becomes 1 only when a database letter is configured. An unknown letter
-                // other than M/O/I/P sets the flag without binding sql_d.
+                // sw_sql stays 1 only when the letter is M/O/I/P and its engine was made; any other
+                // letter, or an engine that throws, leaves it 0, so sql_d is never called unbound.
                 if ("" != z.db_s)
                     sw_sql = 1;
 
@@ -200,9 +200,12 @@ public class ic_sql {
                     sql_p_o = new ic_sql_p(z);
                     sql_d = new sql(sql_p_o.sql);
                     close_d = new close(sql_p_o.close);
+                } else {
+                    sw_sql = 0;
                 }
             }
         } catch (Exception e) {
+            sw_sql = 0;
             z.err_s = e.Message;
             return 5;
         }

@@ -37,4 +37,14 @@ public class keyboard_test
                 () => db.scalar("SELECT amount||'|'||day||'|'||code||'|'||mail||'|'||pin||'|'||size FROM i_demo_real_mast_abcd.abcd01_kb")));
         }
     }
+
+    [Fact]
+    public void a_combining_mark_that_merges_into_its_letter_is_kept()
+    {
+        using (menu_app app_o = menu_app.start("ABCD010112", "INPUT", "X", "PROGRAM=NOT", "BEGIN", "=SET{_ESC=1};", "DATA=WORD{10,0,!}Word"))
+        {
+            app_o.type("e\u0301");
+            Assert.Contains("|e\u0301|", app_o.text());
+        }
+    }
 }

@@ -34,6 +34,7 @@ public class file_mode_error_test
     [Theory]
     [InlineData("=FOO{1};", "COMMAND[FOO] NOT FOUND")]
     [InlineData("=LOGIN_SQL{INSERT INTO no_such_table VALUES('?NAME?')};", "relation \"no_such_table\" does not exist")]
+    [InlineData("=SET{_DB_SOFT='X15'};\n=LOGIN_SQL{SELECT 1};", "SQL NG(RDBMS NOT READY)")]
     public void script_error_shows_the_programs_message(string i_line_s, string i_message_s)
     {
         string dir_s = Path.Combine(Path.GetTempPath(), "i6_" + Guid.NewGuid().ToString("N"));

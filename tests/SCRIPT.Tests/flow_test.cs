@@ -35,9 +35,10 @@ public class flow_test
         ic_data sw_o = null;
         Assert.True(z.get_name(ref sw_o, z.sw_a, "SCRIPT") && "+" == sw_o.data_s);    // the switch %SCRIPT+ lines test
 
+        db.scalar("INSERT INTO i_demo_real_mast_zzzz.zzzz_etc_table(zzzz_key1,zzzz_key2,zzzz_etc) VALUES('ZZZZ_@','ZZZZ_LINK_FLOW_REAL_ABCD','LNK') ON CONFLICT DO NOTHING");
         ic_z j = script.z('J');
-        Assert.True(0 == script.run(j, "SET{!SCRIPT_KEEP=@ZZZZ_VERSION1+'/'+_JOB};SET{!SCRIPT_KEEP2=!SCRIPT_KEEP};"), j.err_s);
-        Assert.Equal("6/ABCD010101,6/ABCD010101", db.scalar("SELECT string_agg(zzzz_keep,',') FROM " + KEEP + " WHERE zzzz_name LIKE 'SCRIPT_KEEP%'"));
+        Assert.True(0 == script.run(j, "SET{!SCRIPT_KEEP=@ZZZZ_VERSION1+'/'+_JOB+'/'+^FLOW_};SET{!SCRIPT_KEEP2=!SCRIPT_KEEP};"), j.err_s);
+        Assert.Equal("6/ABCD010101/I_DEMO_LNK,6/ABCD010101/I_DEMO_LNK", db.scalar("SELECT string_agg(zzzz_keep,',') FROM " + KEEP + " WHERE zzzz_name LIKE 'SCRIPT_KEEP%'"));
         db.scalar("UPDATE " + KEEP + " SET z_cancel=now() WHERE zzzz_name='SCRIPT_KEEP'");    // a cancelled value is set anew
         Assert.True(0 == script.run(j, "SET{!SCRIPT_KEEP='again'};"), j.err_s);
         Assert.Equal("again", db.scalar("SELECT zzzz_keep FROM " + KEEP + " WHERE zzzz_name='SCRIPT_KEEP' AND z_cancel IS NULL"));
@@ -47,5 +48,7 @@ public class flow_test
         Assert.StartsWith("COMPUTE{W0A=W0A+'x'};", z.err3_s);
         Assert.Equal(1, script.run(z, "SET{W0A=0};COMPUTE{W0A=1/W0A};"));
         Assert.Equal(4L, db.scalar("SELECT count(*) FROM script_flow_t"));
+        Assert.True(0 == script.run(z, "LOGIN_SQL{INSERT INTO script_flow_t(v) VALUES('?_CHECK2_TYPE1?')};"), z.err_s);
+        Assert.EndsWith("-,{Numeric}-.[0-9],F,Float,E,DateTime,+,{Numeric}[0-9],-,{Numeric}-[0-9]", (string)db.scalar("SELECT v FROM script_flow_t ORDER BY n DESC LIMIT 1"));
     }
 }
